@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using GarviTo.MediaMaster.Curator;
 using MouseGesture = System.Windows.Input.MouseGesture;
 
 

@@ -12,7 +12,6 @@ using System.Speech.Recognition;
 using System.Reflection;
 using GarviTo.MDIHosting;
 using GarviTo.MediaMaster.Tools;
-using GarviTo.MediaMaster.Swatches;
 using GarviTo.MediaMaster.UI.Help;
 using GarviTo.MediaMaster.PEffects;
 
@@ -444,15 +443,20 @@ namespace GarviTo.MediaMaster.UI
 		private void AllDocuments_ItemAdded(object sender, EventList<Document>.ListEventArgs e)
 		{
 			this.mdiParent.Children.Add(new DocumentWindow() { Document = e.Item });
+			// The layers list holds one item per document, in the order of AllDocuments.
+			this.layersPanel.Children.Insert(e.Index, new LayersWindowItem() { Item = e.Item });
 		}
 		private void AllDocuments_ItemRemoved(object sender, EventList<Document>.ListEventArgs e)
 		{
+			this.layersPanel.Children.RemoveAt(e.Index);
 		}
 		void AllDocuments_ItemSet(object sender, EventList<Document>.ListEventArgs e)
 		{
+			(this.layersPanel.Children[e.Index] as LayersWindowItem).Item = e.Item;
 		}
 		void AllDocuments_ItemsCleared(object sender, EventArgs e)
 		{
+			this.layersPanel.Children.Clear();
 		}
 
 		private void CheckBox_GotMouseCapture(object sender, MouseEventArgs e)

@@ -1,18 +1,14 @@
 using System.Windows;
 using System.Windows.Controls;
-using GARVOLIX.Windows.Controls;
-using GarviTo.Utilities;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 
 using WF = System.Windows.Forms;
 using System.Speech;
-using GarviTo.MediaMaster.TabsAndPages;
 using System.Windows.Controls.Primitives;
 using Microsoft.Win32;
 using System.Printing;
 using MicrosoftX = System.Windows.Documents;
-using GarviTo.Utilities.Reflection;
 using System.Windows.Interop;
 
 namespace GarviTo.MediaMaster.UI

@@ -80,7 +80,7 @@ namespace GarviTo.MediaMaster.UI
                 double d = _Type[i];
                 // Channels are stored as 0 to 1 fractions and scaled to the display range, for
                 // example 0.5 times 255 gives 127.5.
-                c.Value = d * _Type.GetMaxValue(i);
+                c.Value = d * (double)_Type.GetMaxValue(i);
                 // After alpha, the channels are previewed fully opaque so their gradients show the
                 // colour itself.
                 if (i > 0)
@@ -106,7 +106,7 @@ namespace GarviTo.MediaMaster.UI
             {
                 ColorValue c = colorValues.Children[i] as ColorValue;
                // Reads every slider back into fractions before building the new colour.
-               _Type[i] = (double)c.Value / _Type.MaxValueOfValue(i);
+               _Type[i] = (double)c.Value / (double)_Type.MaxValueOfValue(i);
             }
 
             Color = _Type.GetWPFColor();

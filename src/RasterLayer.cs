@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using GarviTo.MediaMaster.PEffects;
+
+namespace GarviTo.MediaMaster
+{
+    /// <summary>
+    /// A layer holding a picture
+    /// </summary>
+    public class RasterLayer : Layer
+    {
+        private readonly Grid innerGrid = new Grid();
+        private readonly Image image;
+        /// <summary>
+        /// The effects whose changes are being followed
+        /// </summary>
+        private readonly List<PEffect> followedEffects = new List<PEffect>();
+
+        public RasterLayer()
+        {
+            image = new Image()
+            {
+                Stretch = Stretch.None,
+                HorizontalAlignment = HorizontalAlignment.Left,
+                VerticalAlignment = VerticalAlignment.Top
+            };
+            innerGrid.Children.Add(image);
+            Element.Children.Add(innerGrid);
+
+            Effects.Changed += Effects_Changed;
+        }
+
+        /// <summary>
+        /// Holds the picture and anything drawn over it
+        /// </summary>
+        public Grid InnerGrid
+        {
+            get { return innerGrid; }
+        }
+
+        private ImageSource source;
+        /// <summary>
+        /// The picture before the effects
+        /// </summary>
+        public ImageSource Source
+        {
+            get { return source; }
+            set
+            {
+                source = value;
+                Redraw();
+            }
+        }
+
+        void Effects_Changed(object sender, EventArgs e)
+        {
+            foreach (PEffect effect in followedEffects)
+            {
+                effect.Changed -= effect_Changed;
+            }
+            followedEffects.Clear();
+            foreach (PEffect effect in Effects)
+            {
+                // Changed is raised by every effect property and by IsVisible.
+                effect.Changed += effect_Changed;
+                followedEffects.Add(effect);
+            }
+            Redraw();
+        }
+
+        void effect_Changed(object sender, EventArgs e)
+        {
+            Redraw();
+        }
+
+        /// <summary>
+        /// Shows Source with each visible effect applied in order
+        /// </summary>
+        private void Redraw()
+        {
+            List<PEffect> visibleEffects = Effects.Where(effect => effect.IsVisible).ToList();
+            if (source == null || visibleEffects.Count == 0)
+            {
+                image.Source = source;
+                return;
+            }
+
+            BitmapSource bitmap = source as BitmapSource ?? Rasterize(source);
+            FormatConvertedBitmap converted = new FormatConvertedBitmap(bitmap, PixelFormats.Bgra32, null, 0);
+            int width = converted.PixelWidth;
+            int height = converted.PixelHeight;
+            int stride = width * 4;
+            byte[] pixels = new byte[stride * height];
+            converted.CopyPixels(pixels, stride, 0);
+
+            foreach (PEffect effect in visibleEffects)
+                effect.Apply(pixels, width, height);
+
+            // The source's resolution keeps the picture at the size Source has.
+            image.Source = BitmapSource.Create(width, height, bitmap.DpiX, bitmap.DpiY, PixelFormats.Bgra32, null, pixels, stride);
+        }
+
+        /// <summary>
+        /// Draws a picture that is no bitmap (a drawing) into one of its size
+        /// </summary>
+        private static BitmapSource Rasterize(ImageSource picture)
+        {
+            DrawingVisual visual = new DrawingVisual();
+            using (DrawingContext context = visual.RenderOpen())
+                context.DrawImage(picture, new Rect(0, 0, picture.Width, picture.Height));
+            RenderTargetBitmap bitmap = new RenderTargetBitmap((int)Math.Ceiling(picture.Width), (int)Math.Ceiling(picture.Height), 96, 96, PixelFormats.Pbgra32);
+            bitmap.Render(visual);
+            return bitmap;
+        }
+    }
+}
