@@ -54,6 +54,7 @@ namespace GarviTo.MediaMaster.UI
         {
             RoutedEventArgs newEventArgs = new RoutedEventArgs(AngleChangedEvent);
             RaiseEvent(newEventArgs);
+            OnValueChanged(EventArgs.Empty);
             // The needle hangs downward from the dial centre, and RotateTransform turns clockwise.
             // This mapping makes 0 point right and 90 point up: Angle 90 gives a transform of 180,
             // which turns the downward needle upward.

@@ -152,6 +152,7 @@ namespace GarviTo.MediaMaster.UI
                 {
                     _Document.IsVisibleChanged += _Document_IsVisibleChanged;
                     _Document.NameChanged += _Document_NameChanged;
+                    _Document_NameChanged(_Document, EventArgs.Empty);
 
                     // This second attachment makes _Document_IsVisibleChanged run twice per event;
                     // it only sets WindowState, so repeating it has no extra effect.

@@ -1587,6 +1587,7 @@ namespace GarviTo.MediaMaster.UI
 
 		private void DeleteLayerCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
+			foreach (Layer layer in UICommands.SelectedLayers.ToList()) if (layer.Parent != null) layer.Parent.Children.Remove(layer);
 		}
 
 		private void DeleteLayerCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -1616,7 +1617,7 @@ namespace GarviTo.MediaMaster.UI
 
 		private void CloseCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
-
+			foreach (DocumentWindow dw in this.mdiParent.Children.ToList()) if (dw.Document == UICommands.FocusedDocument) dw.Close();
 		}
 
 		private void CloseAllCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -1626,7 +1627,7 @@ namespace GarviTo.MediaMaster.UI
 
 		private void CloseAllCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
-
+			foreach (DocumentWindow dw in this.mdiParent.Children.ToList()) dw.Close();
 		}
 
 		private void UpdatesCommand_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -12,6 +12,7 @@ namespace GarviTo.MediaMaster.UI.Help
         public HelpWindow()
         {
             InitializeComponent();
+            GoHome();
         }
 
         /// <summary>

@@ -43,9 +43,9 @@ namespace GarviTo.MediaMaster.Tools
         public override void MouseDrag(ToolMouseEventArgs p)
         {
             base.MouseDrag(p);
-            // The step is the last mouse position minus the current one, added to both axes of the
+            // The step is the current mouse position minus the last one, added to both axes of the
             // focused layer's TranslateT on every drag event.
-            Vector move = Point.Subtract(MouseLastP, MouseCurrentP);
+            Vector move = Point.Subtract(MouseCurrentP, MouseLastP);
             UICommands.FocusedLayer.TranslateT.X += move.X;
             UICommands.FocusedLayer.TranslateT.Y += move.Y;
         }
