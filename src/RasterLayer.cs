@@ -90,7 +90,7 @@ namespace GarviTo.MediaMaster
                 return;
             }
 
-            BitmapSource bitmap = source as BitmapSource ?? Rasterize(source);
+            BitmapSource bitmap = (BitmapSource)source;
             FormatConvertedBitmap converted = new FormatConvertedBitmap(bitmap, PixelFormats.Bgra32, null, 0);
             int width = converted.PixelWidth;
             int height = converted.PixelHeight;
@@ -103,19 +103,6 @@ namespace GarviTo.MediaMaster
 
             // The source's resolution keeps the picture at the size Source has.
             image.Source = BitmapSource.Create(width, height, bitmap.DpiX, bitmap.DpiY, PixelFormats.Bgra32, null, pixels, stride);
-        }
-
-        /// <summary>
-        /// Draws a picture that is no bitmap (a drawing) into one of its size
-        /// </summary>
-        private static BitmapSource Rasterize(ImageSource picture)
-        {
-            DrawingVisual visual = new DrawingVisual();
-            using (DrawingContext context = visual.RenderOpen())
-                context.DrawImage(picture, new Rect(0, 0, picture.Width, picture.Height));
-            RenderTargetBitmap bitmap = new RenderTargetBitmap((int)Math.Ceiling(picture.Width), (int)Math.Ceiling(picture.Height), 96, 96, PixelFormats.Pbgra32);
-            bitmap.Render(visual);
-            return bitmap;
         }
     }
 }
