@@ -170,17 +170,7 @@ namespace GarviTo.MediaMaster
                 if (isSelected != value)
                 {
                     isSelected = value;
-                    if (value)
-                    {
-                        if (!UICommands.SelectedDocuments.Contains(this))
-                            UICommands.SelectedDocuments.Add(this);
-                    }
-                    else
-                    {
-                        while (UICommands.SelectedDocuments.Remove(this))
-                        {
-                        }
-                    }
+                    UICommands.KeepSelection(UICommands.SelectedDocuments, this, value);
                     if (IsSelectedChanged != null)
                         IsSelectedChanged(this, EventArgs.Empty);
                 }
@@ -250,9 +240,7 @@ namespace GarviTo.MediaMaster
         public void Dispose()
         {
             UICommands.AllDocuments.Remove(this);
-            while (UICommands.SelectedDocuments.Remove(this))
-            {
-            }
+            UICommands.KeepSelection(UICommands.SelectedDocuments, this, false);
             Searcher.Items.Remove(this);
             if (UICommands.FocusedDocument == this)
                 UICommands.FocusedDocument = null;

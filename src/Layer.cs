@@ -127,17 +127,7 @@ namespace GarviTo.MediaMaster
                 if (isSelected != value)
                 {
                     isSelected = value;
-                    if (value)
-                    {
-                        if (!UICommands.SelectedLayers.Contains(this))
-                            UICommands.SelectedLayers.Add(this);
-                    }
-                    else
-                    {
-                        while (UICommands.SelectedLayers.Remove(this))
-                        {
-                        }
-                    }
+                    UICommands.KeepSelection(UICommands.SelectedLayers, this, value);
                     if (IsSelectedChanged != null)
                         IsSelectedChanged(this, EventArgs.Empty);
                 }

@@ -147,6 +147,20 @@ namespace GarviTo.MediaMaster
             }
         }
 
+        /// <summary>
+        /// Keeps a selection list in step with an item's IsSelected: a selected item is added when
+        /// absent, an unselected one leaves with every copy
+        /// </summary>
+        internal static void KeepSelection<T>(EventList<T> selection, T item, bool selected)
+        {
+            if (!selected)
+                while (selection.Remove(item))
+                {
+                }
+            else if (!selection.Contains(item))
+                selection.Add(item);
+        }
+
         private static void Raise(EventHandler handler)
         {
             if (handler != null)
