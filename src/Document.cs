@@ -81,6 +81,7 @@ namespace GarviTo.MediaMaster
             grid.Children.Remove(e.Item.Element);
             if (e.Item.Parent == this)
                 e.Item.Parent = null;
+            UICommands.DropForeignFocusedLayer();
             if (SubItemRemoved != null)
                 SubItemRemoved(this, new EventList<ILayersWindowItem>.ListEventArgs(e.Item, e.Index));
         }

@@ -38,7 +38,7 @@ namespace GarviTo.MediaMaster.UI
         private List<PEffect> shownEffects = new List<PEffect>();
 
         /// <summary>
-        /// Subscribes to a static event and never unsubscribes, like LayersWindowItem.
+        /// Subscribes to static events and never unsubscribes, like LayersWindowItem.
         /// </summary>
         public EffectsEditor()
         {
@@ -51,6 +51,8 @@ namespace GarviTo.MediaMaster.UI
             Content = root;
 
             UICommands.FocusedLayerChanged += new EventHandler(UICommands_FocusedLayerChanged);
+            // Focusing another document drops the focused layer without a FocusedLayerChanged.
+            UICommands.FocusedDocumentChanged += new EventHandler(UICommands_FocusedLayerChanged);
             UICommands_FocusedLayerChanged(null, EventArgs.Empty);
         }
 

@@ -228,6 +228,7 @@ namespace GarviTo.MediaMaster.UI
 
 		private void InitializeColors()
 		{
+			AddBasicColors();
 			// The panels share the app-wide swatch lists, so picks made here change those lists.
 			this.swatches.Swatches = Swatch.Swatches;
 			this.recentSwatches.Swatches = Swatch.RecentSwatches;
@@ -1587,7 +1588,11 @@ namespace GarviTo.MediaMaster.UI
 
 		private void DeleteLayerCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
-			foreach (Layer layer in UICommands.SelectedLayers.ToList()) if (layer.Parent != null) layer.Parent.Children.Remove(layer);
+			foreach (Layer layer in UICommands.SelectedLayers.ToList())
+			{
+				layer.IsSelected = false;
+				if (layer.Parent != null) layer.Parent.Children.Remove(layer);
+			}
 		}
 
 		private void DeleteLayerCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)

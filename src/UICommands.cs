@@ -84,15 +84,22 @@ namespace GarviTo.MediaMaster
                 if (_FocusedDocument != value)
                 {
                     _FocusedDocument = value;
-                    // A focused layer always belongs to the focused document. It is dropped
-                    // without an event, since FocusedLayerChanged handlers read its Parent.
-                    if (_FocusedLayer != null && _FocusedLayer.Parent != value)
-                        _FocusedLayer = null;
+                    DropForeignFocusedLayer();
                     Raise(FocusedDocumentChanged);
                 }
             }
         }
         public static event EventHandler FocusedDocumentChanged;
+
+        /// <summary>
+        /// A focused layer always belongs to the focused document. One that does not is dropped
+        /// without an event, since FocusedLayerChanged handlers read its Parent.
+        /// </summary>
+        internal static void DropForeignFocusedLayer()
+        {
+            if (_FocusedLayer != null && _FocusedLayer.Parent != _FocusedDocument)
+                _FocusedLayer = null;
+        }
         #endregion
 
         #region FocusedLayer

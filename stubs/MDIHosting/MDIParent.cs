@@ -27,21 +27,19 @@ namespace GarviTo.MDIHosting
 
         private void Children_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (e.OldItems != null)
+            // A move (activation) only restacks; the child keeps its place on the canvas.
+            if (e.Action != NotifyCollectionChangedAction.Move && e.OldItems != null)
                 foreach (MDIChild child in e.OldItems)
                 {
                     canvas.Children.Remove(child);
                     child.ParentHost = null;
                 }
-            if (e.NewItems != null)
+            if (e.Action != NotifyCollectionChangedAction.Move && e.NewItems != null)
                 foreach (MDIChild child in e.NewItems)
                 {
-                    if (!canvas.Children.Contains(child))
-                    {
-                        Canvas.SetLeft(child, 20 * (Children.Count - 1));
-                        Canvas.SetTop(child, 20 * (Children.Count - 1));
-                        canvas.Children.Add(child);
-                    }
+                    Canvas.SetLeft(child, 20 * (Children.Count - 1));
+                    Canvas.SetTop(child, 20 * (Children.Count - 1));
+                    canvas.Children.Add(child);
                     child.ParentHost = this;
                 }
             for (int i = 0; i < Children.Count; i++)
