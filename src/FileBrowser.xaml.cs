@@ -165,10 +165,9 @@ namespace GarviTo.MediaMaster.UI
 			menu.PlacementTarget = sender as UIElement;
 			menu.Items.Clear();
 			try {
-				// Menu items carry a DirectoryInfo in Tag, whose ToString gives the path that
-				// item_Click navigates to.
+				// Menu items carry the folder's full path in Tag, which item_Click navigates to.
 				foreach(DirectoryInfo di in FileData.GetFolders((sender as FrameworkElement).Tag.ToString())) {
-					MenuItem item = new MenuItem(){Icon = new Image(){Source = FileData.Extract(di.FullName, IconSize.Small)}, Header = FileData.FileDisplayName(di.FullName, false), Tag = di};
+					MenuItem item = new MenuItem(){Icon = new Image(){Source = FileData.Extract(di.FullName, IconSize.Small)}, Header = FileData.FileDisplayName(di.FullName, false), Tag = di.FullName};
 					item.Click += new RoutedEventHandler(item_Click);
 					menu.Items.Add(item);
 				}

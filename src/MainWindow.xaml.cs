@@ -621,10 +621,10 @@ namespace GarviTo.MediaMaster.UI
 		private void OrbMenuCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
 			if (e.OriginalSource == orbButton) return;
-			// When the classic menu is hidden the File submenu is toggled; when it is visible the
+			// When the classic menu is visible the File submenu is toggled; when it is hidden the
 			// orb menu is toggled. A command raised by the orb button itself is ignored, because
 			// the button's own toggle already handles it.
-			if (!classicMenu.IsVisible) fileMenu.IsSubmenuOpen = !fileMenu.IsSubmenuOpen;
+			if (classicMenu.IsVisible) fileMenu.IsSubmenuOpen = !fileMenu.IsSubmenuOpen;
 			else orbButton.IsChecked = !orbButton.IsChecked.Value;
 		}
 
@@ -1588,6 +1588,7 @@ namespace GarviTo.MediaMaster.UI
 
 		private void DeleteLayerCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
+			if (e.Parameter == AutoUICommand.locateObject) return;
 			foreach (Layer layer in UICommands.SelectedLayers.ToList())
 			{
 				layer.IsSelected = false;
@@ -1622,6 +1623,7 @@ namespace GarviTo.MediaMaster.UI
 
 		private void CloseCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
+			if (e.Parameter == AutoUICommand.locateObject) return;
 			foreach (DocumentWindow dw in this.mdiParent.Children.ToList()) if (dw.Document == UICommands.FocusedDocument) dw.Close();
 		}
 
@@ -1632,6 +1634,7 @@ namespace GarviTo.MediaMaster.UI
 
 		private void CloseAllCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
+			if (e.Parameter == AutoUICommand.locateObject) return;
 			foreach (DocumentWindow dw in this.mdiParent.Children.ToList()) dw.Close();
 		}
 
