@@ -137,7 +137,29 @@ namespace GarviTo.MediaMaster
         #endregion
 
         public event EventHandler PanChanged;
+
+        #region Zoom
+        private double zoom = 1;
+        /// <summary>
+        /// How many times its size the picture is shown. The grid is scaled for display only, so
+        /// the layers and a saved file keep the picture's own size.
+        /// </summary>
+        public double Zoom
+        {
+            get { return zoom; }
+            set
+            {
+                if (zoom != value)
+                {
+                    zoom = value;
+                    grid.LayoutTransform = new ScaleTransform(value, value);
+                    if (ZoomChanged != null)
+                        ZoomChanged(this, EventArgs.Empty);
+                }
+            }
+        }
         public event EventHandler ZoomChanged;
+        #endregion
 
         #region ILayersWindowItem
         private bool isVisible = true;

@@ -58,9 +58,15 @@ namespace GarviTo.MediaMaster.UI
 
         #region Keyboard & Mouse Commands
 
+        /// <summary>
+        /// A window with no filename yet goes through Save As.
+        /// </summary>
         void Save_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            Save();
+            if (string.IsNullOrEmpty(Filename))
+                ApplicationCommands.SaveAs.Execute(null, this);
+            else
+                Save();
         }
 
         private void Save()

@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -90,6 +91,14 @@ namespace GarviTo.MediaMaster.UI
 			set { _Type = value; AcceptButton.Content = value.ToString(); }
 		}
 		public event EventHandler CancelButtonPressed;
+		/// <summary>
+		/// Raised when a file is accepted; SelectedFile is its full path.
+		/// </summary>
+		public event EventHandler AcceptButtonPressed;
+		/// <summary>
+		/// The name in FileNameBox within the current folder
+		/// </summary>
+		public string SelectedFile { get { return Path.Combine(CurrentDirectory, FileNameBox.Text); } }
 		private void CancelButton_Click(object sender, RoutedEventArgs e) {
 			// Throws if no handler is attached.
 			CancelButtonPressed(this, e);
@@ -115,6 +124,8 @@ namespace GarviTo.MediaMaster.UI
 				progressBar.Value = 0;
 				AnimateOpacity(progressBar, true);
 				ActionMode = ActionButtonMode.Stop;
+				// The listing thread cannot read the combo box, so the filter is taken here.
+				listedTypes = SelectedFilter.UsableTypes;
 				Thread thread = new Thread(()=>{
 					for(int x = 0; x < files.Length; x++) {
 						AddFile(files[x], x);
@@ -276,13 +287,18 @@ namespace GarviTo.MediaMaster.UI
 			}
 		}
 		/// <summary>
+		/// The extensions of the filter selected when the listing started
+		/// </summary>
+		private StringCollection listedTypes;
+		/// <summary>
 		/// Hidden entries are left out unless they are a drive root, since roots can carry the
-		/// hidden attribute.
+		/// hidden attribute. Folders always show; a file shows when the filter lists its extension.
 		/// </summary>
 		public bool ShowFile(FileSystemInfo fileInfo) {
 			if(((fileInfo.Attributes) & FileAttributes.Hidden) != 0) {
 				if(!(Path.GetPathRoot(fileInfo.FullName) == fileInfo.FullName)) return false;
 			}
+			if(fileInfo is FileInfo && !listedTypes.Contains(fileInfo.Extension.ToLower())) return false;
 			return true;
 		}
 		private void item_Drop(object sender, DragEventArgs e) {
@@ -331,12 +347,23 @@ namespace GarviTo.MediaMaster.UI
 			ListViewItem item = sender as ListViewItem;
 			item.CaptureMouse();
 		}
+		/// <summary>
+		/// A folder is navigated into; a file is accepted as the Accept button does.
+		/// </summary>
 		private void item_MouseDoubleClick(object sender, MouseButtonEventArgs e) {
-			Navigate(((sender as ListViewItem).Tag as FileSystemInfo).FullName);
+			FileSystemInfo fileInfo = (sender as ListViewItem).Tag as FileSystemInfo;
+			if(fileInfo is FileInfo) AcceptButton_Click(sender, e);
+			else Navigate(fileInfo.FullName);
+		}
+		private void listView_SelectionChanged(object sender, SelectionChangedEventArgs e) {
+			ListViewItem item = listView.SelectedItem as ListViewItem;
+			if(item != null && item.Tag is FileInfo) FileNameBox.Text = (item.Tag as FileInfo).Name;
 		}
 		public string CurrentDirectory { get { return _CurrentDirectory; } set { Navigate(value); } }
 		private void UserControl_Loaded(object sender, RoutedEventArgs e) {
-			Refresh();
+			// Selecting the first filter at start lists the folder through FileType_SelectionChanged.
+			if(FileType.SelectedIndex < 0) FileType.SelectedIndex = 0;
+			else Refresh();
 		}
 		public void Refresh() {
 			Navigate(CurrentDirectory);
@@ -368,6 +395,7 @@ namespace GarviTo.MediaMaster.UI
 		}
 		private void AcceptButton_Click(object sender, RoutedEventArgs e) {
 			if(ActionMode == ActionButtonMode.Go) Navigate(addressTextBox.Text);
+			else AcceptButtonPressed(this, e);
 		}
 		private void addressTextBox_LostFocus(object sender, RoutedEventArgs e) {
 			addressTextBox.Visibility = Visibility.Hidden;

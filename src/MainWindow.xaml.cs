@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Windows.Media.Animation;
 using System.Speech.Recognition;
@@ -165,6 +166,8 @@ namespace GarviTo.MediaMaster.UI
 
 		void UICommands_FocusedDocumentChanged(object sender, EventArgs e)
 		{
+			// The zoom slider shows the focused document's zoom.
+			if (UICommands.FocusedDocument != null) this.zoomSlider.Value = Math.Log10(UICommands.FocusedDocument.Zoom);
 			// Activating a window reorders the MDI children and raises ChildrenChanged. The flag
 			// keeps that handler from setting the focused document again in a loop.
 			foreach (DocumentWindow dw in this.mdiParent.Children) if (dw.Document == UICommands.FocusedDocument && !dw.IsActive)
@@ -678,6 +681,40 @@ namespace GarviTo.MediaMaster.UI
 			e.CanExecute = true;
 		}
 
+		/// <summary>
+		/// The accepted picture becomes a new focused document of its size in pixels, holding it
+		/// as one raster layer. It is not given as the window's filename, so closing never
+		/// overwrites it.
+		/// </summary>
+		private void openFileBrowser_AcceptButtonPressed(object sender, EventArgs e)
+		{
+			string file = (sender as FileBrowser).SelectedFile;
+			BitmapSource image;
+			try
+			{
+				image = (BitmapSource)UICommands.GetPreview(file);
+			}
+			catch (Exception)
+			{
+				ShowMessage(file + " cannot be opened as a picture.", MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, null);
+				return;
+			}
+			string name = System.IO.Path.GetFileName(file);
+			NewDocumentInfo info = new NewDocumentInfo()
+			{
+				Name = name,
+				DpiHeight = 96,
+				DpiWidth = 96,
+				Width = new Measurment() { Amount = image.PixelWidth, Unit = Unit.Pixel },
+				Height = new Measurment() { Amount = image.PixelHeight, Unit = Unit.Pixel }
+			};
+			StandardDocument doc = new StandardDocument(info);
+			doc.Children.Add(new RasterLayer() { Name = name, Source = image });
+			UICommands.AllDocuments.Add(doc);
+			UICommands.FocusedDocument = doc;
+			this.orbButton.IsChecked = false;
+		}
+
 		private void SaveCommand_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
 			if (e.Parameter == AutoUICommand.locateObject) DrawAttention(this.saveGrid);
@@ -701,6 +738,17 @@ namespace GarviTo.MediaMaster.UI
 		private void SaveAsCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
 			e.CanExecute = UICommands.FocusedDocument != null;
+		}
+
+		/// <summary>
+		/// Writes the focused document to the accepted path, which its window then saves to.
+		/// </summary>
+		private void saveFileBrowser_AcceptButtonPressed(object sender, EventArgs e)
+		{
+			string file = (sender as FileBrowser).SelectedFile;
+			UICommands.FocusedDocument.Save(file);
+			foreach (DocumentWindow dw in this.mdiParent.Children) if (dw.Document == UICommands.FocusedDocument) dw.Filename = file;
+			this.orbButton.IsChecked = false;
 		}
 
 		private void PrintCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -1172,6 +1220,7 @@ namespace GarviTo.MediaMaster.UI
 			// The slider value is a base-10 exponent. 0 shows 100%, 1 shows 1000% and -1 shows
 			// 10%. Fixed steps on the slider therefore scale the zoom by a constant factor.
 			this.zoomText.Text = Math.Round(Math.Pow(10, e.NewValue) * 100, 2) + "%";
+			if (UICommands.FocusedDocument != null) UICommands.FocusedDocument.Zoom = Math.Pow(10, e.NewValue);
 			this.valueChanged = true;
 		}
 
