@@ -173,6 +173,9 @@ namespace GarviTo.MediaMaster.UI
 			Navigate((sender as FrameworkElement).Tag.ToString());
 		}
 		private void downButton_Click(object sender, RoutedEventArgs e) {
+			// The click stops at the arrow, so the breadcrumb button around it does not navigate
+			// away from the arrow the menu hangs on.
+			e.Handled = true;
 			menu.PlacementTarget = sender as UIElement;
 			menu.Items.Clear();
 			try {
