@@ -72,6 +72,7 @@ namespace GarviTo.MediaMaster
         {
             e.Item.Parent = this;
             grid.Children.Insert(e.Index, e.Item.Element);
+            Searcher.Items.Add(e.Item);
             if (SubItemAdded != null)
                 SubItemAdded(this, new EventList<ILayersWindowItem>.ListEventArgs(e.Item, e.Index));
         }
@@ -81,7 +82,10 @@ namespace GarviTo.MediaMaster
             grid.Children.Remove(e.Item.Element);
             if (e.Item.Parent == this)
                 e.Item.Parent = null;
-            UICommands.DropForeignFocusedLayer();
+            Searcher.Items.Remove(e.Item);
+            // Dropping the focused layer is announced, so the effects editor lets it go.
+            if (UICommands.FocusedLayer == e.Item)
+                UICommands.FocusedLayer = null;
             if (SubItemRemoved != null)
                 SubItemRemoved(this, new EventList<ILayersWindowItem>.ListEventArgs(e.Item, e.Index));
         }
@@ -265,6 +269,8 @@ namespace GarviTo.MediaMaster
             UICommands.AllDocuments.Remove(this);
             UICommands.KeepSelection(UICommands.SelectedDocuments, this, false);
             Searcher.Items.Remove(this);
+            foreach (Layer layer in children)
+                Searcher.Items.Remove(layer);
             if (UICommands.FocusedDocument == this)
                 UICommands.FocusedDocument = null;
         }

@@ -1,15 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using GarviTo.MediaMaster.PEffects;
+using GarviTo.MediaMaster.UI;
 
 namespace GarviTo.MediaMaster
 {
     /// <summary>
-    /// One layer of a document
+    /// One layer of a document. It is a search result while it is in a document.
     /// </summary>
-    public abstract class Layer : ILayersWindowItem
+    public abstract class Layer : ILayersWindowItem, ISearchResult
     {
         private readonly Grid element;
         private readonly TranslateTransform translateT = new TranslateTransform();
@@ -88,8 +90,12 @@ namespace GarviTo.MediaMaster
                 if (name != value)
                 {
                     name = value;
+                    if (searchElement != null)
+                        searchElement.Content = value;
                     if (NameChanged != null)
                         NameChanged(this, EventArgs.Empty);
+                    if (SearchTermsChanged != null)
+                        SearchTermsChanged(this, EventArgs.Empty);
                 }
             }
         }
@@ -144,6 +150,31 @@ namespace GarviTo.MediaMaster
         public event EventList<ILayersWindowItem>.ListEventHandler SubItemRemoved;
         public event EventList<ILayersWindowItem>.ListEventHandler SubItemSet;
         public event EventHandler SubItemsClear;
+        #endregion
+
+        #region ISearchResult
+        public IEnumerable<string> SearchTerms
+        {
+            get { return new string[] { Name }; }
+        }
+        public event EventHandler SearchTermsChanged;
+
+        private Button searchElement;
+        /// <summary>
+        /// A button with the layer's name that focuses the layer
+        /// </summary>
+        UIElement ISearchResult.Element
+        {
+            get
+            {
+                if (searchElement == null)
+                {
+                    searchElement = new Button() { Content = Name };
+                    searchElement.Click += (sender, e) => UICommands.FocusedLayer = this;
+                }
+                return searchElement;
+            }
+        }
         #endregion
     }
 }

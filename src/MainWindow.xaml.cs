@@ -160,8 +160,9 @@ namespace GarviTo.MediaMaster.UI
 
 		void UICommands_FocusedLayerChanged(object sender, EventArgs e)
 		{
-			// Focusing a layer always moves document focus to the layer's owner.
-			UICommands.FocusedDocument = UICommands.FocusedLayer.Parent;
+			// Focusing a layer always moves document focus to the layer's owner. A deleted layer
+			// leaves focus with no layer.
+			if (UICommands.FocusedLayer != null) UICommands.FocusedDocument = UICommands.FocusedLayer.Parent;
 		}
 
 		void UICommands_FocusedDocumentChanged(object sender, EventArgs e)
@@ -939,7 +940,8 @@ namespace GarviTo.MediaMaster.UI
 				if (UICommands.FocusedLayer != null && UICommands.FocusedLayer is RasterLayer) layer = UICommands.FocusedLayer as RasterLayer;
 				else
 				{
-					layer = new RasterLayer();
+					// Named as New Raster Layer names it, since a layer's name is its search term.
+					layer = new RasterLayer() { Name = @"new Raster Layer" };
 					if (doc != null)
 					{
 						layer.Parent = doc;
