@@ -53,6 +53,7 @@ namespace GarviTo.MediaMaster.UI
 			// Writing back to the children raises their ColorChanged; that path stops because the
 			// setter ignores an unchanged value.
 			this.cve.Color = this.ce.Color = this.Color;
+			this.rect.Fill = new SolidColorBrush(this.Color);
 		}
 
 		void cve_ColorChanged(object sender, RoutedEventArgs e)
