@@ -52,9 +52,6 @@ namespace GarviTo.MediaMaster.UI
         {
             if (themeListBox.SelectedItem != null)
                 Themes.CurrentTheme = (ThemeData)themeListBox.SelectedItem;
-            // Any selection change, including the one made by OnShown, switches the tab control to
-            // its second tab.
-            tabControl.SelectedIndex = 1;
         }
     }
 }

@@ -28,11 +28,11 @@ namespace GarviTo.MediaMaster.UI
 
         /// <summary>
         /// The default theme wraps the first merged dictionary present at startup, so the
-        /// application resources must already hold one there.
+        /// application resources must already hold one there. It is the current theme at start.
         /// </summary>
         static Themes()
         {
-            defaultTheme = ThemeData.DefaultTheme;
+            _CurrentTheme = defaultTheme = ThemeData.DefaultTheme;
         }
 
         /// <summary>
