@@ -20,6 +20,12 @@ namespace GarviTo.MediaMaster
         /// The effects whose changes are being followed
         /// </summary>
         private readonly List<PEffect> followedEffects = new List<PEffect>();
+        /// <summary>
+        /// The transparent margin, in pixels, left around the picture for the effects to draw
+        /// into: the farthest reach, Bloom's glow of three 3-pixel blur passes (the drop shadow
+        /// reaches its 5-pixel shift and a 2-pixel blur)
+        /// </summary>
+        private const int EffectMargin = 9;
 
         public RasterLayer()
         {
@@ -84,6 +90,7 @@ namespace GarviTo.MediaMaster
         private void Redraw()
         {
             List<PEffect> visibleEffects = Effects.Where(effect => effect.IsVisible).ToList();
+            image.Margin = new Thickness();
             if (source == null || visibleEffects.Count == 0)
             {
                 image.Source = source;
@@ -92,16 +99,20 @@ namespace GarviTo.MediaMaster
 
             BitmapSource bitmap = (BitmapSource)source;
             FormatConvertedBitmap converted = new FormatConvertedBitmap(bitmap, PixelFormats.Bgra32, null, 0);
-            int width = converted.PixelWidth;
-            int height = converted.PixelHeight;
+            int width = converted.PixelWidth + 2 * EffectMargin;
+            int height = converted.PixelHeight + 2 * EffectMargin;
             int stride = width * 4;
             byte[] pixels = new byte[stride * height];
-            converted.CopyPixels(pixels, stride, 0);
+            converted.CopyPixels(new Int32Rect(0, 0, converted.PixelWidth, converted.PixelHeight), pixels, stride, (EffectMargin * width + EffectMargin) * 4);
 
             foreach (PEffect effect in visibleEffects)
                 effect.Apply(pixels, width, height);
 
-            // The source's resolution keeps the picture at the size Source has.
+            // The source's resolution keeps the picture at the size Source has, and the margin, taken
+            // off on every side, keeps it where it was.
+            double marginX = EffectMargin * 96 / bitmap.DpiX;
+            double marginY = EffectMargin * 96 / bitmap.DpiY;
+            image.Margin = new Thickness(-marginX, -marginY, -marginX, -marginY);
             image.Source = BitmapSource.Create(width, height, bitmap.DpiX, bitmap.DpiY, PixelFormats.Bgra32, null, pixels, stride);
         }
     }
