@@ -1,5 +1,7 @@
 // Stand-in for the maker's GarviTo.MDIHosting library, which cannot be had: a child window of
-// MDIParent with a title bar (icon, header, minimise/restore and close buttons).
+// MDIParent with a title bar (icon, header, minimise/restore and close buttons), content that
+// scrolls and a grip that resizes it.
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -18,7 +20,8 @@ namespace GarviTo.MDIHosting
             "<Button x:Name='PART_Close' DockPanel.Dock='Right' Width='20' Content='x'/>" +
             "<Button x:Name='PART_Minimize' DockPanel.Dock='Right' Width='20' Content='_'/>" +
             "<ContentPresenter x:Name='PART_Header' VerticalAlignment='Center'/></DockPanel>" +
-            "<ContentPresenter/></DockPanel></Border></ControlTemplate>";
+            "<Thumb x:Name='PART_ResizeGrip' DockPanel.Dock='Bottom' HorizontalAlignment='Right' Cursor='SizeNWSE'><Thumb.Template><ControlTemplate><ResizeGrip/></ControlTemplate></Thumb.Template></Thumb>" +
+            "<ScrollViewer HorizontalScrollBarVisibility='Auto' VerticalScrollBarVisibility='Auto' Focusable='False'><ContentPresenter/></ScrollViewer></DockPanel></Border></ControlTemplate>";
 
         internal MDIParent ParentHost;
         private Point dragStart;
@@ -135,6 +138,11 @@ namespace GarviTo.MDIHosting
                 Canvas.SetTop(this, p.Y - dragStart.Y);
             };
             titleBar.MouseLeftButtonUp += (s, e) => titleBar.ReleaseMouseCapture();
+            ((Thumb)GetTemplateChild("PART_ResizeGrip")).DragDelta += (s, e) =>
+            {
+                Width = Math.Max(40, Width + e.HorizontalChange);
+                Height = Math.Max(40, Height + e.VerticalChange);
+            };
         }
 
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
