@@ -104,7 +104,7 @@ namespace GarviTo.MediaMaster.UI
         {
             string caption = string.IsNullOrEmpty(file) ? "Error" : "Error - " + file;
             MessageBox.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Error);
-            Current.Shutdown(exitCode);
+            Environment.Exit(exitCode);
         }
     }
 }
