@@ -181,9 +181,9 @@ namespace GarviTo.MediaMaster.UI
 		private void path_GiveFeedback(object sender, GiveFeedbackEventArgs e)
 		{
 			if ((e.Effects & DragDropEffects.Copy) != 0)
-				Mouse.SetCursor(new Cursor("C:\\Users\\Designer\\Pictures\\Icons\\Cursors\\ArrowCopy.cur"));
+				Mouse.SetCursor(new Cursor(Application.GetResourceStream(new Uri("pack://application:,,,/Icons/ArrowCopy.cur")).Stream));
 			else if ((e.Effects & DragDropEffects.Move) != 0)
-				Mouse.SetCursor(new Cursor("C:\\Users\\Designer\\Pictures\\Icons\\Cursors\\ArrowCut.cur"));
+				Mouse.SetCursor(new Cursor(Application.GetResourceStream(new Uri("pack://application:,,,/Icons/ArrowCut.cur")).Stream));
 			else
 				Mouse.SetCursor(Cursors.Arrow);
 			e.UseDefaultCursors = false;
