@@ -135,7 +135,7 @@ namespace GarviTo.MediaMaster.UI
             }
 
             // Chromatic Color
-            h /= 60;                            // Convert Hue Sector to 0 ... 5
+            h = h % 360 / 60;                   // Convert Hue Sector to 0 ... 5 (360 is 0)
             // i selects one of six 60-degree sectors and f is the position within it. Hue 90 gives
             // h=1.5, i=1 and f=0.5.
             i = (int)Math.Floor(h);             // Get Integral Part
@@ -154,7 +154,7 @@ namespace GarviTo.MediaMaster.UI
                 case 2: R = (byte)(p * 255); G = (byte)(Value * 255); B = (byte)(t * 255); break;
                 case 3: R = (byte)(p * 255); G = (byte)(q * 255); B = (byte)(Value * 255); break;
                 case 4: R = (byte)(t * 255); G = (byte)(p * 255); B = (byte)(Value * 255); break;
-                // The default branch handles sector 5 (300 to 360 degrees) and any other index.
+                // The default branch handles sector 5 (300 up to 360 degrees).
                 default: R = (byte)(Value * 255); G = (byte)(p * 255); B = (byte)(q * 255); break;
             }
         }

@@ -45,6 +45,16 @@ namespace Tests
         }
 
         [Fact]
+        public void HSVHueAt360IsRed()
+        {
+            HSVColor color = new HSVColor();
+            color.Hue = 360;
+            color.Saturation = 1;
+            color.Value = 1;
+            Assert.Equal(new byte[] { 255, 0, 0 }, RGB(color));
+        }
+
+        [Fact]
         public void HSVRoundTripLosesAtMostTheTruncatedUnit()
         {
             HSVColor color = new HSVColor();
