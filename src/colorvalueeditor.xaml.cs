@@ -13,6 +13,7 @@ namespace GarviTo.MediaMaster.UI
         public ColorValueEditor()
         {
             InitializeComponent();
+            Update();
         }
 
         /// <summary>
