@@ -683,7 +683,7 @@ namespace GarviTo.MediaMaster.UI
 		}
 
 		/// <summary>
-		/// The accepted picture becomes a new focused document of its size in pixels, holding it
+		/// The accepted picture becomes a new focused document of its size as shown, holding it
 		/// as one raster layer. It is not given as the window's filename, so closing never
 		/// overwrites it.
 		/// </summary>
@@ -706,8 +706,8 @@ namespace GarviTo.MediaMaster.UI
 				Name = name,
 				DpiHeight = 96,
 				DpiWidth = 96,
-				Width = new Measurment() { Amount = image.PixelWidth, Unit = Unit.Pixel },
-				Height = new Measurment() { Amount = image.PixelHeight, Unit = Unit.Pixel }
+				Width = new Measurment() { Amount = image.Width, Unit = Unit.Pixel },
+				Height = new Measurment() { Amount = image.Height, Unit = Unit.Pixel }
 			};
 			StandardDocument doc = new StandardDocument(info);
 			doc.Children.Add(new RasterLayer() { Name = name, Source = image });
