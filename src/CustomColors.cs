@@ -343,8 +343,9 @@ namespace GarviTo.MediaMaster.UI
         /// </summary>
         public override void Reset()
         {
-            // Only alpha and lightness are set here. The A and B axes are not touched, and
-            // base.Reset is not called.
+            // base.Reset sets full alpha and zeroes the L, A and B axes; lightness then goes to
+            // the middle.
+            base.Reset();
             Alpha = 255;
             Lightness = 0.5;
         }
@@ -395,10 +396,11 @@ namespace GarviTo.MediaMaster.UI
             else
                 b = 12.92 * b;
 
-            // The cast truncates toward zero rather than rounding.
-            R = (byte)(x * 255);
-            G = (byte)(g * 255);
-            B = (byte)(b * 255);
+            // Values outside 0..1 are clamped first so the byte cast cannot wrap; the cast then
+            // truncates toward zero rather than rounding.
+            R = (byte)(Math.Max(0, Math.Min(1, x)) * 255);
+            G = (byte)(Math.Max(0, Math.Min(1, g)) * 255);
+            B = (byte)(Math.Max(0, Math.Min(1, b)) * 255);
         }
 
         /// <summary>

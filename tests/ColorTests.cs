@@ -113,6 +113,15 @@ namespace Tests
             color.A = 0;
             color.B = 0.1;
             Assert.True(RGB(color)[2] < neutral[2]);
+
+            // Reset clears A and B as well as setting the middle lightness.
+            color.A = 0.1;
+            color.Reset();
+            Assert.Equal(neutral, RGB(color));
+
+            // Channels past full intensity are clamped to 255 rather than wrapping.
+            color.Lightness = 0.9;
+            Assert.Equal(new byte[] { 255, 255, 255 }, RGB(color));
         }
 
         [Fact]
