@@ -103,7 +103,9 @@ namespace GarviTo.MediaMaster.UI
 
         private void box_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Value = (box.SelectedItem as ComboBoxItem).Tag;
+            // Clearing the list for another type leaves nothing selected, which changes no value.
+            if (box.SelectedItem != null)
+                Value = (box.SelectedItem as ComboBoxItem).Tag;
         }
 
         /// <summary>
