@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Linq;
+using System.Globalization;
 
 namespace GarviTo.MediaMaster.UI
 {
@@ -27,7 +28,7 @@ namespace GarviTo.MediaMaster.UI
         /// Identifies the <see cref="MinValue"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(double), typeof(NumericUpDown), new UIPropertyMetadata(0.0, MinValueProperty_Changed));
-        private static readonly RoutedEvent MinValueChangedEvent = EventManager.RegisterRoutedEvent("MinValueChanged", RoutingStrategy.Bubble, typeof(DependencyPropertyChangedEventHandler), typeof(NumericUpDown));
+        private static readonly RoutedEvent MinValueChangedEvent = EventManager.RegisterRoutedEvent("MinValueChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NumericUpDown));
         /// <summary>
         /// Identifies the <see cref="Decimals"/> dependency property.
         /// </summary>
@@ -65,8 +66,9 @@ namespace GarviTo.MediaMaster.UI
             Value = Math.Round(Value, Decimals);
 
             // Keeps the text box in step with every accepted value, including clamped and rounded
-            // ones.
-            numberBox.Text = Value.ToString();
+            // ones. Text is written and read with the invariant culture, since the box takes only a
+            // point as the decimal separator.
+            numberBox.Text = Value.ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -102,7 +104,7 @@ namespace GarviTo.MediaMaster.UI
             {
                 // Steps from the text as typed, so unconfirmed input is counted; unparsable text
                 // falls back to stepping the stored value.
-                Value = double.Parse(numberBox.Text) + 1;
+                Value = double.Parse(numberBox.Text, CultureInfo.InvariantCulture) + 1;
             }
             catch
             {
@@ -129,7 +131,7 @@ namespace GarviTo.MediaMaster.UI
         {
             try
             {
-                Value = double.Parse(numberBox.Text) - 1;
+                Value = double.Parse(numberBox.Text, CultureInfo.InvariantCulture) - 1;
             }
             catch
             {
@@ -200,7 +202,7 @@ namespace GarviTo.MediaMaster.UI
         /// <summary>
         /// Occurs when <see cref="MinValue"/> changes
         /// </summary>
-        public event DependencyPropertyChangedEventHandler MinValueChanged
+        public event RoutedEventHandler MinValueChanged
         {
             add { AddHandler(MinValueChangedEvent, value); }
             remove { RemoveHandler(MinValueChangedEvent, value); }
@@ -235,12 +237,12 @@ namespace GarviTo.MediaMaster.UI
             {
                 // Parsing the text commits it; unparsable text is replaced with the current value,
                 // and ValueAccepted is then not raised.
-                Value = double.Parse(numberBox.Text);
+                Value = double.Parse(numberBox.Text, CultureInfo.InvariantCulture);
                 OnValueAccepted(EventArgs.Empty);
             }
             catch
             {
-                numberBox.Text = Value.ToString();
+                numberBox.Text = Value.ToString(CultureInfo.InvariantCulture);
             }
         }
 
@@ -318,10 +320,10 @@ namespace GarviTo.MediaMaster.UI
 
                     if (numberBox.Text.Contains('.'))
                     {
-                        // Digits after the point are not limited; before it the count of integer
-                        // digits is held against maxSize unless a selection will be replaced.
+                        // Digits after the point are not limited; before it a digit is refused once
+                        // the integer digits reach maxSize, unless a selection will be replaced.
                         if (numberBox.SelectionStart <= numberBox.Text.IndexOf('.') && numberBox.SelectionLength == 0)
-                            e.Handled = numberBox.Text.IndexOf('.') > maxSize;
+                            e.Handled = numberBox.Text.IndexOf('.') >= maxSize;
                     }
                     else if (numberBox.SelectionLength == 0 && numberBox.Text.Length >= maxSize)
                         e.Handled = true;
