@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 
@@ -44,9 +45,9 @@ namespace GarviTo.MediaMaster.UI
         static void GiveFeedback(object sender, GiveFeedbackEventArgs e)
         {
             if((e.Effects & DragDropEffects.Copy) != 0)
-                Mouse.SetCursor(new Cursor(@"C:\Users\Morgan\Pictures\Icons\Cursors\ArrowCopy.cur"));
+                Mouse.SetCursor(new Cursor(Application.GetResourceStream(new Uri("pack://application:,,,/Icons/ArrowCopy.cur")).Stream));
             else if ((e.Effects & DragDropEffects.Move) != 0)
-                Mouse.SetCursor(new Cursor(@"C:\Users\Morgan\Pictures\Icons\Cursors\ArrowCut.cur"));
+                Mouse.SetCursor(new Cursor(Application.GetResourceStream(new Uri("pack://application:,,,/Icons/ArrowCut.cur")).Stream));
             else
                 Mouse.SetCursor(Cursors.Arrow);
 
