@@ -72,12 +72,13 @@ namespace GarviTo.MediaMaster.UI
 
         /// <summary>
         /// The element stays in the panel until the 0.1 s width animation ends, so for that time
-        /// panel indexes are one ahead of collection indexes after the removed item.
+        /// panel indexes are one ahead of collection indexes after the removed item; PanelIndex
+        /// skips such elements.
         /// </summary>
         void _Swatches_ItemRemoved(object sender, EventList<Swatch>.ListEventArgs e)
         {
             DoubleAnimation removeAni = new DoubleAnimation(0, new Duration(TimeSpan.FromSeconds(0.1)));
-            UIElement element = layoutPanel.Children[e.Index];
+            UIElement element = layoutPanel.Children[PanelIndex(e.Index)];
             // Stops the vanishing element from taking drops or clicks while it shrinks.
             element.AllowDrop = false;
             element.IsHitTestVisible = false;
@@ -88,14 +89,28 @@ namespace GarviTo.MediaMaster.UI
                 layoutPanel.Children.Remove(element);
             };
 
-            layoutPanel.Children[e.Index].BeginAnimation(FrameworkElement.WidthProperty, removeAni);
+            element.BeginAnimation(FrameworkElement.WidthProperty, removeAni);
+        }
+
+        /// <summary>
+        /// The panel index of the element at a collection index, counting only elements that are
+        /// not shrinking away (those are no longer hit-test visible); past the end it is the
+        /// panel's count.
+        /// </summary>
+        int PanelIndex(int index)
+        {
+            int i = 0;
+            for (; i < layoutPanel.Children.Count; i++)
+                if (layoutPanel.Children[i].IsHitTestVisible && index-- == 0)
+                    break;
+            return i;
         }
 
         void _Swatches_ItemAdded(object sender, EventList<Swatch>.ListEventArgs e)
         {
             FrameworkElement frw;
 
-            layoutPanel.Children.Insert(e.Index,  frw = CreateElement(e.Item));
+            layoutPanel.Children.Insert(PanelIndex(e.Index),  frw = CreateElement(e.Item));
 
             // Grows from 0 to the 18 px width set in CreateElement.
             frw.BeginAnimation(FrameworkElement.WidthProperty, new DoubleAnimation(0, 18, new Duration(TimeSpan.FromSeconds(0.1))));
@@ -237,7 +252,7 @@ namespace GarviTo.MediaMaster.UI
                 Swatches.Insert(targetIndex, s);
             }
             else
-                throw new Exception();
+                e.Effects = DragDropEffects.None;
         }
 
         void border_DragLeave(object sender, DragEventArgs e)
@@ -388,7 +403,7 @@ namespace GarviTo.MediaMaster.UI
                 Swatches.Add(s);
             }
             else
-                throw new Exception();
+                e.Effects = DragDropEffects.None;
         }
 
         void layoutPanel_DragLeave(object sender, DragEventArgs e)
