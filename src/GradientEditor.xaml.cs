@@ -163,8 +163,8 @@ namespace GarviTo.MediaMaster.UI
 			path.MouseLeftButtonUp += new MouseButtonEventHandler(path_MouseLeftButtonUp);
 			path.MouseMove += new MouseEventHandler(path_MouseMove);
 			path.DragEnter += new DragEventHandler(path_DragEnter);
-			// DragOver reuses the enter handler, so each move re-records previousColor from the
-			// already-recolored stop.
+			// DragOver reuses the enter handler, which records previousColor on DragEnter alone, so
+			// the colour from before the preview is the one restored.
 			path.DragOver += new DragEventHandler(path_DragEnter);
 			path.DragLeave += new DragEventHandler(path_DragLeave);
 			path.GiveFeedback += new GiveFeedbackEventHandler(path_GiveFeedback);
@@ -214,7 +214,8 @@ namespace GarviTo.MediaMaster.UI
 		{
 			DragDropData data = new DragDropData(e.Data);
 			GradientStop stop = this.draggingStop = (sender as Path).Tag as GradientStop;
-			this.previousColor = stop.Color;
+			if (e.RoutedEvent == DragDrop.DragEnterEvent)
+				this.previousColor = stop.Color;
 			stop.Color = data.Color;
 		}
 
@@ -243,6 +244,9 @@ namespace GarviTo.MediaMaster.UI
 				this.GradientStops.Remove(stop);
 				this.gradientStopGrid.Children.Remove(path);
 				DragDropEffects effects = DragDrop.DoDragDrop(path, data, DragDropEffects.Copy | DragDropEffects.Move);
+				// The marker left the grid with the capture, so its mouse-up never comes to clear
+				// the flag.
+				this.codeChanged = false;
 				this.OnGradientChanged(EventArgs.Empty);
 			}
 		}
@@ -321,11 +325,12 @@ namespace GarviTo.MediaMaster.UI
 				this.ReloadPoints();
 			}
 			else
-				throw new Exception();
+				e.Effects = DragDropEffects.None;
 		}
 
 		/// <summary>
-		/// During a whole-gradient preview there is no temporary stop to move.
+		/// During a whole-gradient preview there is no temporary stop to move, and a drag that
+		/// brought no colour is not taken.
 		/// </summary>
 		private void UserControl_DragOver(object sender, DragEventArgs e)
 		{
@@ -333,6 +338,11 @@ namespace GarviTo.MediaMaster.UI
 				return;
 
 			GradientStop stop = this.draggingStop;
+			if (stop == null)
+			{
+				e.Effects = DragDropEffects.None;
+				return;
+			}
 
 			Point p = e.GetPosition(this.gradientStopGrid);
 			stop.Offset = Math.Max(0, Math.Min(p.X / this.gridWidth, 1));
