@@ -391,6 +391,8 @@ namespace GarviTo.MediaMaster.UI
 		{
 			Rectangle rect = sender as Rectangle;
 			Brush theBrush = new DragDropData(e.Data).Brush;
+			// Data with no brush, such as text or a file, changes neither colour.
+			if (theBrush == null) return;
 
 			if (rect == this.color1) UICommands.Color1 = theBrush;
 			else UICommands.Color2 = new Pen(theBrush, 1);
@@ -412,9 +414,10 @@ namespace GarviTo.MediaMaster.UI
 			if (data.ContainsBrush) rect.Fill = data.Brush;
 			else
 			{
-				// The saved fill is cleared so that the next DragEnter starts fresh.
+				// The saved fill is cleared so that the next DragEnter starts fresh, and the drag
+				// is not taken.
 				this.dragPreBrush = null;
-				throw new Exception();
+				e.Effects = DragDropEffects.None;
 			}
 		}
 
@@ -1229,10 +1232,16 @@ namespace GarviTo.MediaMaster.UI
 		private void zoomSlider_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
 			// The zoom is reset only when the double click did not move the slider. The
-			// ValueChanged handler sets valueChanged, and the flag is cleared after every double
-			// click.
+			// ValueChanged handler sets valueChanged, and the flag is cleared when a double click
+			// begins and after every double click.
 			if (e.ClickCount == 2 && !valueChanged) ZoomNormalCommand.Command.Execute(null);
 			this.valueChanged = false;
+		}
+
+		private void zoomSlider_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+		{
+			// A change made before this click, by the wheel or a command, does not count.
+			if (e.ClickCount == 1) this.valueChanged = false;
 		}
 		public delegate void ShowMessageResultsRecievedCallback(MessageBoxResult result);
 
