@@ -105,15 +105,21 @@ namespace GarviTo.MediaMaster.UI
             {
                 if (_CurrentTheme != value)
                 {
+                    // The new dictionary is read first, so a theme file that is missing, cannot be
+                    // parsed or holds no ResourceDictionary leaves the current theme in place.
+                    ResourceDictionary dictionary;
+                    try
+                    {
+                        dictionary = value.GetDictionary();
+                    }
+                    catch { dictionary = null; }
+                    if (dictionary == null)
+                        return;
                     _CurrentTheme = value;
                     // Index 0 of the merged dictionaries is reserved for the active theme, so the
                     // old one is removed before the new one is inserted in its place.
                     Application.Current.Resources.MergedDictionaries.RemoveAt(0);
-                    try
-                    {
-                        Application.Current.Resources.MergedDictionaries.Insert(0, value.GetDictionary());
-                    }
-                    catch { }
+                    Application.Current.Resources.MergedDictionaries.Insert(0, dictionary);
                     //Set all of the themeables to the new theme.. manually
                     foreach (System.Windows.Controls.Control c in Themeables)
                     {
