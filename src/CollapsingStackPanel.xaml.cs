@@ -1,6 +1,6 @@
 /*
- * Horizontal stack panel that, whenever its render size changes, hides its widest visible children
- * one at a time until their combined width fits.
+ * Horizontal stack panel that, whenever its render size changes, shows all its children again and
+ * then hides the widest of them one at a time until their combined width fits.
  */
 using System;
 using System.Linq;
@@ -31,6 +31,9 @@ namespace GarviTo.MediaMaster.UI
             foreach(object x in Children)
             {
                 child = (UIElement)x;
+                // A child collapsed by an earlier, narrower size is shown again; it keeps the
+                // RenderSize from when it was last arranged.
+                child.Visibility = Visibility.Visible;
                 // Each child is measured against an equal share of the width, but the sum uses
                 // RenderSize, the size from the last arrange.
                 child.Measure(new Size(baseSize.Width/Children.Count, baseSize.Height));
@@ -52,8 +55,9 @@ namespace GarviTo.MediaMaster.UI
 
                 if(largest != null)
                 {
-                    largest.Visibility = Visibility.Collapsed;
+                    // The width is taken first, since a collapsed element reports a zero RenderSize.
                     width -= largest.RenderSize.Width;
+                    largest.Visibility = Visibility.Collapsed;
                 }
                 else
                 {
