@@ -79,11 +79,15 @@ namespace GarviTo.MediaMaster.UI
         }
 
         /// <summary>
-        /// Assumes the panel's children match the item's sub-items one for one by index.
+        /// Assumes the panel's children, or in a tree the tree nodes, match the item's sub-items one
+        /// for one by index.
         /// </summary>
         void value_SubItemSet(object sender, EventList<ILayersWindowItem>.ListEventArgs e)
         {
-            (subItemsPanel.Children[e.Index] as LayersWindowItem).Item = e.Item;
+            if (IsTreeItem)
+                ((TreeParent.Items[e.Index] as TreeViewItem).Header as LayersWindowItem).Item = e.Item;
+            else
+                (subItemsPanel.Children[e.Index] as LayersWindowItem).Item = e.Item;
         }
 
         private TreeViewItem TreeParent
@@ -93,8 +97,13 @@ namespace GarviTo.MediaMaster.UI
 
         void value_SubItemsClear(object sender, EventArgs e)
         {
-            subItemsPanel.Children.Clear();
-            this.subItemsExpander.Visibility = Visibility.Collapsed;
+            if (IsTreeItem)
+                TreeParent.Items.Clear();
+            else
+            {
+                subItemsPanel.Children.Clear();
+                this.subItemsExpander.Visibility = Visibility.Collapsed;
+            }
         }
 
         void value_SubItemRemoved(object sender, EventList<ILayersWindowItem>.ListEventArgs e)
