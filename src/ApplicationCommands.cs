@@ -96,7 +96,7 @@ namespace GarviTo.MediaMaster.UI
         private static readonly AutoUICommand _PrintPreview = new AutoUICommand(
             System.Windows.Input.ApplicationCommands.PrintPreview,
             "Opens the print window in the preview mode to show how the document will look when it is printed",
-            "Help/Orb/PrintPreivew.xaml",
+            "Help/Orb/PrintPreview.xaml",
             "Icons/Large/PrintPreview.png",
             "Icons/Small/PrintPreview.png")
         { Keywords = new string[] { "Print Preview", "File", "Document", "Preview", "Output", "Printer", "See", "View" } };
