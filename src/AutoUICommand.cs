@@ -88,10 +88,14 @@ namespace GarviTo.MediaMaster.UI
                     else
                     {
                         // Command-driven controls are kept from taking focus, so clicking one
-                        // leaves keyboard focus where it was.
+                        // leaves keyboard focus where it was. What an earlier command wired is
+                        // undone first, so a change of command wires the element only once.
                         c.Focusable = false;
+                        c.ToolTipOpening -= element_ToolTipOpening;
                         c.ToolTipOpening += element_ToolTipOpening;
+                        c.IsEnabledChanged -= element_IsEnabledChanged;
                         c.IsEnabledChanged += element_IsEnabledChanged;
+                        HelpableCommands.Remove(c);
                         if (newVal != ApplicationCommands.Help) HelpableCommands.Add(c);
                         c.ToolTip = new ToolTipContent()
                         {
