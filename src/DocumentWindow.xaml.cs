@@ -150,6 +150,10 @@ namespace GarviTo.MediaMaster.UI
                     _Document.WindowSizeChanged -= _Document_WindowSizeChanged;
                     _Document.ZoomChanged -= _Document_ZoomChanged;
                     _Document.Children.Changed -= Children_UIChanged;
+                    _Document.Grid.MouseDown -= Grid_MouseDown;
+                    _Document.Grid.MouseEnter -= Grid_MouseEnter;
+                    _Document.Grid.MouseMove -= Grid_MouseMove;
+                    _Document.Grid.MouseUp -= Grid_MouseUp;
                 }
 
                 _Document = value;
@@ -174,8 +178,8 @@ namespace GarviTo.MediaMaster.UI
                     //Transparent Background for Clicking
                     _Document.Grid.Background = Application.Current.FindResource("transparency") as Brush;
 
-                    // Grid mouse handlers are never removed, so an old document's grid keeps these
-                    // handlers after replacement.
+                    // Grid mouse handlers are removed with the other handlers when the document is
+                    // replaced.
                     _Document.Grid.MouseDown += Grid_MouseDown;
                     _Document.Grid.MouseEnter += Grid_MouseEnter;
                     _Document.Grid.MouseMove += Grid_MouseMove;
