@@ -57,10 +57,13 @@ namespace GarviTo.MediaMaster.UI
         private void UserControl_Activating(object sender, System.Windows.RoutedEventArgs e)
         {
             // The selected name is captured before Clear, which discards the current selection.
-            string selectedPrinter = PrintersList.SelectedItem != null ? (PrintersList.SelectedItem as System.Windows.Controls.ComboBoxItem).Content.ToString() : null;
+            string selectedPrinter = PrintersList.SelectedItem != null ? ((PrintersList.SelectedItem as System.Windows.Controls.ComboBoxItem).Content as LabeledImageContent).Text : null;
             // The default queue's name decides both which icon a row gets and which row is the
             // fallback selection.
-            string defPrinter = System.Printing.LocalPrintServer.GetDefaultPrintQueue().Name;
+            // The print server and queues hold native handles, so each is disposed once read.
+            System.Printing.PrintQueue defQueue = System.Printing.LocalPrintServer.GetDefaultPrintQueue();
+            string defPrinter = defQueue.Name;
+            defQueue.Dispose();
             PrintersList.Items.Clear();
 
             System.Printing.LocalPrintServer ps = new System.Printing.LocalPrintServer();
@@ -80,7 +83,9 @@ namespace GarviTo.MediaMaster.UI
                 // left without a selection.
                 if (selectedPrinter == pq.Name || (string.IsNullOrEmpty(selectedPrinter) && imageName == "PrinterDefault"))
                     PrintersList.SelectedIndex = PrintersList.Items.IndexOf(item);
+                pq.Dispose();
             }
+            ps.Dispose();
         }
 
         private void CancelButton_Click(object sender, System.Windows.RoutedEventArgs e)
