@@ -64,9 +64,9 @@ namespace GarviTo.MediaMaster.UI
         }
 
         /// <summary>
-        /// Any failure, from parsing or from creating the document, is swallowed, so nothing is
-        /// added and the dialog stays open. The event is raised only after the document has been
-        /// added.
+        /// Any failure, from parsing or from creating the document, is shown in the main window's
+        /// status bar; nothing is added and the dialog stays open. The event is raised only after
+        /// the document has been added.
         /// </summary>
         private void AcceptButton_Click(object sender, RoutedEventArgs e)
         {
@@ -76,9 +76,9 @@ namespace GarviTo.MediaMaster.UI
                 UICommands.AllDocuments.Add(doc);
                 CancelButtonPressed(this, e);
             }
-            catch
+            catch (Exception ex)
             {
-                
+                (Application.Current.MainWindow as MainWindow).ShowMessage(ex.Message, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, null);
             }
         }
     }
