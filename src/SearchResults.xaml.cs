@@ -23,12 +23,14 @@ namespace GarviTo.MediaMaster.UI
         }
 
         /// <summary>
-        /// Each handler marshals onto the UI thread with a blocking Invoke, so list changes may be
-        /// raised from a worker thread.
+        /// Each handler queues its change on the UI thread with BeginInvoke, so list changes may be
+        /// raised from a worker thread. The search thread makes them while holding the results
+        /// lock, which the UI thread may be waiting on, so it must not wait for the UI thread; the
+        /// queue keeps them in the order they were made.
         /// </summary>
         void Results_ItemSet(object sender, EventList<ISearchResult>.ListEventArgs e)
         {
-            Dispatcher.Invoke(new Action(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 // Children must already mirror the result list index for index; a set at an index
                 // not yet present throws.
@@ -38,7 +40,7 @@ namespace GarviTo.MediaMaster.UI
 
         void Results_ItemsCleared(object sender, EventArgs e)
         {
-            Dispatcher.Invoke(new Action(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 listView.Children.Clear();
             }));
@@ -46,7 +48,7 @@ namespace GarviTo.MediaMaster.UI
 
         void Results_ItemRemoved(object sender, EventList<ISearchResult>.ListEventArgs e)
         {
-            Dispatcher.Invoke(new Action(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 listView.Children.RemoveAt(e.Index);
             }));
@@ -54,7 +56,7 @@ namespace GarviTo.MediaMaster.UI
 
         void Results_ItemAdded(object sender, EventList<ISearchResult>.ListEventArgs e)
         {
-            Dispatcher.Invoke(new Action(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 // Insert at the event's index keeps panel order identical to the result list
                 // order.

@@ -20,6 +20,11 @@ namespace GarviTo.MediaMaster.UI
         /// </summary>
         public static SearchResultCollection Results = new SearchResultCollection();
         private static Thread thread;
+        /// <summary>
+        /// Held by whoever changes Results, the search thread or the UI thread, so that only one
+        /// changes it at a time and a new search waits for an aborted one to let go.
+        /// </summary>
+        private static readonly object resultsLock = new object();
 
         static Searcher()
         {
@@ -30,21 +35,24 @@ namespace GarviTo.MediaMaster.UI
 
         static void SearchItems_ItemsCleared(object sender, EventArgs e)
         {
-            Results.Clear();
+            lock (resultsLock)
+                Results.Clear();
         }
 
         static void SearchItems_ItemRemoved(object sender, EventList<ISearchResult>.ListEventArgs e)
         {
-            if(Results.Contains(e.Item))
-                Results.Remove(e.Item);
+            lock (resultsLock)
+                if(Results.Contains(e.Item))
+                    Results.Remove(e.Item);
         }
 
         static void SearchItems_ItemAdded(object sender, EventList<ISearchResult>.ListEventArgs e)
         {
             // New items join the results only while a search is active or finished, so items added
             // with no parameters stay out of Results.
-            if (Done.HasValue && IsResult(Parameters, e.Item))
-                Results.Add(e.Item);
+            lock (resultsLock)
+                if (Done.HasValue && IsResult(Parameters, e.Item))
+                    Results.Add(e.Item);
         }
 
         /// <summary>
@@ -93,15 +101,17 @@ namespace GarviTo.MediaMaster.UI
             {
                 _SearchParameters = value;
 
-                // A running search is aborted before another starts so two threads never edit
-                // Results at once.
+                // A running search is aborted before another starts. The abort takes effect later,
+                // so whatever changes Results next waits on resultsLock until the old thread has
+                // let go of it.
                 if (thread != null && thread.IsAlive)
                     thread.Abort();
 
                 if (string.IsNullOrEmpty(value))
                 {
                     thread = null;
-                    Results.Clear();
+                    lock (resultsLock)
+                        Results.Clear();
                     // With no worker thread to raise it, the change to null is announced here
                     // directly.
                     OnDoneChanged(new EventArgs());
@@ -121,44 +131,49 @@ namespace GarviTo.MediaMaster.UI
             OnDoneChanged(new EventArgs());
             string searchParameters = arg.ToString();
 
-            // Drops earlier results that no longer match the new parameters before adding new
-            // ones, so a narrowed search reuses the previous result set; i-- keeps the index on
-            // the element that slid into the removed slot.
-            for (int i = 0; i < Results.Count; i++)
-                if (!IsResult(searchParameters, Results[i]))
-                    Results.RemoveAt(i--);
-
-            // Adds only items not already present, so a refined search never duplicates a result
-            // kept by the previous loop.
-            for (int i = 0; i < Items.Count; i++)
-                if (!Results.Contains(Items[i]) && IsResult(searchParameters, Items[i]))
-                    Results.Add(Items[i]);
-
-            //Sort by most relevant first
-            try
+            // Held through every change below; DoneChanged is raised outside it, since its
+            // handlers wait on the UI thread.
+            lock (resultsLock)
             {
-                // Sorting a copy and then refilling Results means handlers see a Clear followed by
-                // re-adds in relevance order; any failure while sorting leaves the unsorted
-                // results in place.
-                var toSort = Results.ToList();
-                toSort.Sort(delegate(ISearchResult x, ISearchResult y)
+                // Drops earlier results that no longer match the new parameters before adding new
+                // ones, so a narrowed search reuses the previous result set; i-- keeps the index on
+                // the element that slid into the removed slot.
+                for (int i = 0; i < Results.Count; i++)
+                    if (!IsResult(searchParameters, Results[i]))
+                        Results.RemoveAt(i--);
+
+                // Adds only items not already present, so a refined search never duplicates a result
+                // kept by the previous loop.
+                for (int i = 0; i < Items.Count; i++)
+                    if (!Results.Contains(Items[i]) && IsResult(searchParameters, Items[i]))
+                        Results.Add(Items[i]);
+
+                //Sort by most relevant first
+                try
                 {
-                    int xAcc = ResultsAccuracy(searchParameters, x);
-                    int yAcc = ResultsAccuracy(searchParameters, y);
+                    // Sorting a copy and then refilling Results means handlers see a Clear followed by
+                    // re-adds in relevance order; any failure while sorting leaves the unsorted
+                    // results in place.
+                    var toSort = Results.ToList();
+                    toSort.Sort(delegate(ISearchResult x, ISearchResult y)
+                    {
+                        int xAcc = ResultsAccuracy(searchParameters, x);
+                        int yAcc = ResultsAccuracy(searchParameters, y);
 
-                    if (xAcc > yAcc)
-                        return -1;
-                    else if (xAcc < yAcc)
-                        return 1;
-                    return 0;
-                });
+                        if (xAcc > yAcc)
+                            return -1;
+                        else if (xAcc < yAcc)
+                            return 1;
+                        return 0;
+                    });
 
-                Results.Clear();
-                foreach (var result in toSort)
-                    Results.Add(result);
-            }
-            catch
-            {
+                    Results.Clear();
+                    foreach (var result in toSort)
+                        Results.Add(result);
+                }
+                catch
+                {
+                }
             }
 
             OnDoneChanged(new EventArgs());
