@@ -181,8 +181,11 @@ namespace GarviTo.MediaMaster.UI
                     SHGFI_ICON | SHGFI_USEFILEATTRIBUTES);
                     //Not really needed, but in case there's one stored
                     //with the file we can prevent padding with 32x32
+                    IntPtr firstIcon = FileInfo.hIcon;
                     SHGetFileInfo(File, 0, ref FileInfo, (uint)Marshal.SizeOf(FileInfo),
                     SHGFI_ICON | SHGFI_LARGEICON);
+                    // The first call's icon is released once the second has given another.
+                    if (FileInfo.hIcon != firstIcon) DestroyIcon(firstIcon);
                     // The shell allocates this icon handle; it must be released with DestroyIcon
                     // after the bitmap is copied from it.
                     hIcon = FileInfo.hIcon;
