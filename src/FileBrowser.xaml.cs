@@ -107,7 +107,7 @@ namespace GarviTo.MediaMaster.UI
 		
 		/// <summary>
 		/// Returns false on any failure, including a missing folder, after the list has already
-		/// been cleared.
+		/// been cleared; the list then holds one disabled line that says so.
 		/// </summary>
 		public bool Navigate(string path) {
 			try {
@@ -124,6 +124,8 @@ namespace GarviTo.MediaMaster.UI
 				progressBar.Value = 0;
 				AnimateOpacity(progressBar, true);
 				ActionMode = ActionButtonMode.Stop;
+				// An empty folder has no entry whose addition ends the listing, so it ends here.
+				if(files.Length == 0) Stop();
 				// The listing thread cannot read the combo box, so the filter is taken here.
 				listedTypes = SelectedFilter.UsableTypes;
 				Thread thread = new Thread(()=>{
@@ -165,6 +167,7 @@ namespace GarviTo.MediaMaster.UI
 					addressBarAddressSection.InvalidateMeasure();
 				}
 			} catch {
+				listView.Items.Add(new ListViewItem(){IsEnabled = false, Content = "Error Loading Folder"});
 				return false;
 			}
 			return true;
@@ -189,6 +192,7 @@ namespace GarviTo.MediaMaster.UI
 			} catch {
 				menu.Items.Clear();
 				menu.Items.Add(new MenuItem(){IsEnabled = false, Header = "Error Loading Sub Folders"});
+				menu.IsOpen = true;
 			}
 		}
 		
@@ -200,8 +204,11 @@ namespace GarviTo.MediaMaster.UI
 			ActionMode = ActionButtonMode.Refresh;
 			foreach(Thread thread in threads) if(thread.IsAlive) thread.Abort();
 			threads.Clear();
-			foreach(System.Windows.Threading.DispatcherOperation d in activeOperations) if(d.Status != System.Windows.Threading.DispatcherOperationStatus.Completed) d.Abort();
-			activeOperations.Clear();
+			// The listing and tooltip threads add to activeOperations, so it is read under its lock.
+			lock(activeOperations) {
+				foreach(System.Windows.Threading.DispatcherOperation d in activeOperations) if(d.Status != System.Windows.Threading.DispatcherOperationStatus.Completed) d.Abort();
+				activeOperations.Clear();
+			}
 		}
 		/// <summary>
 		/// Runs on the background thread; all UI work goes through the Dispatcher. progress is the
@@ -231,7 +238,7 @@ namespace GarviTo.MediaMaster.UI
 				}
 			}
 			// The queued operation is recorded so Stop can abort it before it runs.
-			activeOperations.Add(Dispatcher.BeginInvoke(new ThreadStart(()=>{
+			lock(activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(new ThreadStart(()=>{
 				try {
 					ListViewItem listViewItem = new ListViewItem();
 					 LabeledImageContent labeledImageContent = new LabeledImageContent(){Text = text};
@@ -326,11 +333,12 @@ namespace GarviTo.MediaMaster.UI
 		}
 		private void item_DragEnter(object sender, DragEventArgs e) {
 			ListViewItem item = sender as ListViewItem;
+			// Text that is no path, or data without a file drop, is not taken.
 			if(e.Data.GetDataPresent(DataFormats.StringFormat)) {
 				string p = e.Data.GetData(DataFormats.StringFormat).ToString();
-				if(!(File.Exists(p) || Directory.Exists(p))) throw new System.Exception();
+				if(!(File.Exists(p) || Directory.Exists(p))) e.Effects = DragDropEffects.None;
 			}
-			if(!e.Data.GetDataPresent(DataFormats.FileDrop)) throw new System.Exception();
+			if(!e.Data.GetDataPresent(DataFormats.FileDrop)) e.Effects = DragDropEffects.None;
 		}
 		private void item_MouseUp(object sender, MouseButtonEventArgs e) {
 			ListViewItem item = sender as ListViewItem;
