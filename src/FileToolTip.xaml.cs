@@ -19,9 +19,9 @@ namespace GarviTo.MediaMaster.UI
 		/// </summary>
 		public FrameworkElement eventualTarget = null;
 		/// <summary>
-		/// Every dispatcher callback the loader queues is appended here, so the caller can abort
-		/// pending UI updates; it is not set by the one-argument SetFile, so that overload needs it
-		/// set beforehand.
+		/// Every dispatcher callback the loader queues is appended here, under the list's lock, so
+		/// the caller can abort pending UI updates; it is not set by the one-argument SetFile, so
+		/// that overload needs it set beforehand.
 		/// </summary>
 		public List<DispatcherOperation> activeOperations;
 		public FileToolTip()
@@ -46,12 +46,14 @@ namespace GarviTo.MediaMaster.UI
 		}
 		/// <summary>
 		/// Starts a new loader thread on every call without stopping earlier ones; a null value
-		/// throws before any thread starts.
+		/// throws before any thread starts. The thread is a background one, so a walk still running
+		/// does not keep the program alive once it closes.
 		/// </summary>
 		public Thread SetFile(FileSystemInfo value)
 		{
 			_File = value;
 			Thread t = new Thread(new ThreadStart(ReloadFile));
+			t.IsBackground = true;
 			t.Name = "ToolTip Loader: " + value.Name;
 			t.Start();
 			return t;
@@ -72,9 +74,9 @@ namespace GarviTo.MediaMaster.UI
 		void ReloadFile()
 		{
 			FileSystemInfo file = File;
-			// Only images are decoded for a thumbnail; other entries fall back to the extracted
-			// shell icon. A decode failure is not caught and ends the thread.
-			BitmapSource iconRaw; if (FileData.IsImage(file.FullName)) iconRaw = BitmapDecoder.Create(new Uri(file.FullName), BitmapCreateOptions.None, BitmapCacheOption.None).Frames[0]; else iconRaw = null;
+			// Only images are decoded for a thumbnail; other entries, and images that cannot be
+			// decoded, fall back to the extracted shell icon.
+			BitmapSource iconRaw; try { if (FileData.IsImage(file.FullName)) iconRaw = BitmapDecoder.Create(new Uri(file.FullName), BitmapCreateOptions.None, BitmapCacheOption.None).Frames[0]; else iconRaw = null; } catch { iconRaw = null; }
 			ToolTipInfo info = new ToolTipInfo();		
 			if (iconRaw != null) info.icon = iconRaw; else info.icon = FileData.Extract(file.FullName);
 			info.name = file.Name;
@@ -135,7 +137,7 @@ namespace GarviTo.MediaMaster.UI
 				info.description = fileInfo;
 				// Queued at Background priority; the catch keeps a failure here from reaching the
 				// dispatcher.
-				activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.Background, new ThreadStart(delegate()
+				lock (activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.Background, new ThreadStart(delegate()
 				{
 					try
 					{
@@ -163,7 +165,7 @@ namespace GarviTo.MediaMaster.UI
 				{
 					if (drive.RootDirectory.FullName == file.FullName)
 					{
-						activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, doneDelegate ?? (doneDelegate = new ThreadStart(delegate()
+						lock (activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, doneDelegate ?? (doneDelegate = new ThreadStart(delegate()
 						{
 							try
 							{
@@ -184,7 +186,7 @@ namespace GarviTo.MediaMaster.UI
 					// carry over from an earlier load.
 					totalSize = 0;
 					long finalSize = FindSize(directory);
-					activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new ThreadStart(delegate()
+					lock (activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new ThreadStart(delegate()
 					{
 						try
 						{
@@ -211,9 +213,12 @@ namespace GarviTo.MediaMaster.UI
 			long size = 0;
 
 			try { foreach (DirectoryInfo subDirectory in directory.GetDirectories()) size += FindSize(subDirectory); } catch { };
+			// The subfolders have added themselves to the running total, so only this folder's
+			// own files are added to it here.
+			long subfolders = size;
 			try { foreach (FileInfo file in directory.GetFiles()) try { size += file.Length; } catch { } } catch { };
-			totalSize += size;
-			activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new ThreadStart(delegate()
+			totalSize += size - subfolders;
+			lock (activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new ThreadStart(delegate()
 			{
 				sizeTextBlock.Text = "Size: " + FileData.FileSize(totalSize);
 			})));
