@@ -319,7 +319,7 @@ namespace GarviTo.MediaMaster.UI
 				path = new string[]{p};
 			} else if(e.Data.GetDataPresent(DataFormats.FileDrop)) {
 				path = (e.Data.GetData(DataFormats.FileDrop) as string[]);
-			} else throw new System.Exception();
+			} else e.Effects = DragDropEffects.None;
 			if(item == null) {
 			} else {
 				if(Directory.Exists(item.Tag.ToString())) {
@@ -328,7 +328,8 @@ namespace GarviTo.MediaMaster.UI
 				if(File.Exists(item.Tag.ToString())) {
 					return;
 				}
-				throw new System.Exception();
+				// An entry gone from the disk since it was listed takes no drop.
+				e.Effects = DragDropEffects.None;
 			}
 		}
 		private void item_DragEnter(object sender, DragEventArgs e) {
