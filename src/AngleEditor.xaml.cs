@@ -33,7 +33,7 @@ namespace GarviTo.MediaMaster.UI
 
         /// <summary>
         /// WPF calls this only when the stored value actually changes, which ends the round trip
-        /// through number.Value and valueChanged.
+        /// through number.Value and number_ValueChanged.
         /// </summary>
         private static void AnglePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
         {
@@ -62,12 +62,12 @@ namespace GarviTo.MediaMaster.UI
             number.Value = Angle;
         }
 
-        private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void angleGrid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             angleGrid.CaptureMouse();
         }
 
-        private void Grid_MouseMove(object sender, MouseEventArgs e)
+        private void angleGrid_MouseMove(object sender, MouseEventArgs e)
         {
             if (angleGrid.IsMouseCaptured && Mouse.LeftButton == MouseButtonState.Pressed)
             {
@@ -102,7 +102,7 @@ namespace GarviTo.MediaMaster.UI
             return angle;
         }
 
-        private void valueChanged(object sender, RoutedEventArgs e)
+        private void number_ValueChanged(object sender, RoutedEventArgs e)
         {
             Angle = number.Value;
         }

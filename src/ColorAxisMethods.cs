@@ -15,43 +15,41 @@ namespace GarviTo.MediaMaster.UI
         /// <summary>
         /// Gets whether the color axis is inverted compared to the normal gradient direction.
         /// </summary>
-        public static bool Inverted(this ColorAxis a)
+        public static bool Inverted(this ColorAxis axis)
         {
-            byte invertedBit = (byte)((byte)0x80 & (byte)a);
+            byte invertedBit = (byte)(0x80 & (byte)axis);
             return invertedBit != 0;
         }
         /// <summary>
         /// Gets the ColorSpace of the current ColorAxis
         /// </summary>
         /// <returns>ID of this ColorAxis' ColorSpace</returns>
-        public static byte Space(this ColorAxis a)
+        public static byte Space(this ColorAxis axis)
         {
             // ORing and then XORing with 0x8F clears every bit except 0x70. The shift moves the
             // space id down to 0..7.
-            int val_or_asp = ((byte)a | SpaceEraser);
-            int val_xor_asp = val_or_asp ^ SpaceEraser;
-            int val_operation = val_xor_asp >> 4;
-            return (byte)val_operation;
+            int otherBitsSet = ((byte)axis | SpaceEraser);
+            int spaceBits = otherBitsSet ^ SpaceEraser;
+            return (byte)(spaceBits >> 4);
         }
         /// <summary>
         /// Gets the Axis index of this ColorAxis inside it's ColorSpace.
         /// </summary>
         /// <returns>The index of this ColorAxis.</returns>
-        public static byte Axis(this ColorAxis a)
+        public static byte Axis(this ColorAxis axis)
         {
             // The same OR/XOR pair with 0xF0 keeps only the low nibble, giving the axis index
             // 0..15.
-            byte val_or_ape = (byte)((byte)a | AxisEraser);
-            byte val_xor_ape = (byte)(val_or_ape ^ AxisEraser);
-            return val_xor_ape;
+            byte highBitsSet = (byte)((byte)axis | AxisEraser);
+            return (byte)(highBitsSet ^ AxisEraser);
         }
 
-        public static ColorAxis WithoutInvertion(this ColorAxis a)
+        public static ColorAxis WithoutInvertion(this ColorAxis axis)
         {
             // Clears only the top bit, so the space and the axis are preserved.
-            if (a.Inverted())
-                return (ColorAxis)((byte)a ^ (byte)0x80);
-            return a;
+            if (axis.Inverted())
+                return (ColorAxis)((byte)axis ^ 0x80);
+            return axis;
         }
     }
 }

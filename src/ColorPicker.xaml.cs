@@ -58,8 +58,8 @@ namespace GarviTo.MediaMaster.UI
 
         private void UpdateVisuals()
         {
-            var noSaturationColor = new HSVColor();
-            noSaturationColor.Value = noSaturationColor.Saturation = 1;
+            var previewColor = new HSVColor();
+            previewColor.Value = previewColor.Saturation = 1;
             
             // The alpha cursor is stroked in the opposite hue of the current colour so it stays
             // visible against the bar; this is taken before the hue is clamped.
@@ -71,9 +71,9 @@ namespace GarviTo.MediaMaster.UI
             color.Hue = Math.Min(Math.Max(color.Hue, 0), 360);
             hueBefore.Height = new GridLength(color.Hue, GridUnitType.Star);
             hueAfter.Height = new GridLength(360 - color.Hue, GridUnitType.Star);
-            noSaturationColor.Hue = color.Hue;
+            previewColor.Hue = color.Hue;
             // The area's right-hand stop shows the pure hue at full saturation and value.
-            colorStop.Color = noSaturationColor.GetWPFColor();
+            colorStop.Color = previewColor.GetWPFColor();
 
             saturationBefore.Width = new GridLength(color.Saturation, GridUnitType.Star);
             saturationAfter.Width = new GridLength(1 - color.Saturation, GridUnitType.Star);
@@ -82,14 +82,14 @@ namespace GarviTo.MediaMaster.UI
             valueBefore.Height = new GridLength(color.Value, GridUnitType.Star);
             valueAfter.Height = new GridLength(1 - color.Value, GridUnitType.Star);
 
-            noSaturationColor.Saturation = color.Saturation;
-            noSaturationColor.Value = color.Value;
+            previewColor.Saturation = color.Saturation;
+            previewColor.Value = color.Value;
             // The alpha bar runs from the current saturation and value with alpha 0 at the top
             // (stop 1) to the same colour with a fresh HSVColor's own alpha at the bottom (stop
             // 2).
-            alphaColorStop2.Color = noSaturationColor.GetWPFColor();
-            noSaturationColor.Alpha = 0;
-            alphaColorStop1.Color = noSaturationColor.GetWPFColor();
+            alphaColorStop2.Color = previewColor.GetWPFColor();
+            previewColor.Alpha = 0;
+            alphaColorStop1.Color = previewColor.GetWPFColor();
             alphaBefore.Height = new GridLength(color[ColorAxis.Alpha], GridUnitType.Star);
             alphaAfter.Height = new GridLength(1 - color[ColorAxis.Alpha], GridUnitType.Star);
 
@@ -175,7 +175,7 @@ namespace GarviTo.MediaMaster.UI
         /// <summary>
         /// Drags on the hue bar only while it holds the capture taken in hueBar_MouseDown.
         /// </summary>
-        private void Rectangle_MouseMove(object sender, MouseEventArgs e)
+        private void hueBar_MouseMove(object sender, MouseEventArgs e)
         {
             if (hueBar.IsMouseCaptured)
                 SetHue(e);
@@ -196,14 +196,14 @@ namespace GarviTo.MediaMaster.UI
                 SetColor(e);
         }
 
-        private void Border_MouseDown(object sender, MouseButtonEventArgs e)
+        private void alphaBar_MouseDown(object sender, MouseButtonEventArgs e)
         {
             if (e.LeftButton == MouseButtonState.Pressed)
                 SetAlpha(e);
             alphaBar.CaptureMouse();
         }
 
-        private void Border_MouseMove(object sender, MouseEventArgs e)
+        private void alphaBar_MouseMove(object sender, MouseEventArgs e)
         {
             if (alphaBar.IsMouseCaptured)
                 SetAlpha(e);
@@ -214,7 +214,7 @@ namespace GarviTo.MediaMaster.UI
             alphaBar.ReleaseMouseCapture();
         }
 
-        private void Rectangle_MouseUp(object sender, MouseButtonEventArgs e)
+        private void colorArea_MouseUp(object sender, MouseButtonEventArgs e)
         {
             colorArea.ReleaseMouseCapture();
         }

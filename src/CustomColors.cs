@@ -204,16 +204,16 @@ namespace GarviTo.MediaMaster.UI
         /// </summary>
         public double Saturation
         {
-            get { return GetValue(2) * 1; }
-            set { SetValue(2, value / 1.0); }
+            get { return GetValue(2); }
+            set { SetValue(2, value); }
         }
         /// <summary>
         /// Gets or sets the value axis of this HSV color
         /// </summary>
         public double Value
         {
-            get { return GetValue(3) * 1; }
-            set { SetValue(3, value / 1.0); }
+            get { return GetValue(3); }
+            set { SetValue(3, value); }
         }
         /// <summary>
         /// Axis 1 (hue) ranges up to 360 degrees. Every other axis reports a maximum of 1.
@@ -360,33 +360,33 @@ namespace GarviTo.MediaMaster.UI
             // y is 1.5 times the lightness. The A and B terms are scaled by it, so with zero
             // lightness both vanish.
             double y = (H * Lightness) / 10;
-            double xx__ = (H * (A) / 17.5) * (H * Lightness) / 10;
-            double zz__ = (H * (this.B) / 7) * (H * Lightness) / 10;
+            double x = (H * (A) / 17.5) * (H * Lightness) / 10;
+            double z = (H * (this.B) / 7) * (H * Lightness) / 10;
             // Squaring y gives the luminance term shared by all three components. For example,
-            // Lightness 0.5 with A=B=0 gives y=0.75 and yy=0.5625, so the X and Z terms become
+            // Lightness 0.5 with A=B=0 gives y=0.75 and ySquared=0.5625, so the X and Z terms become
             // 0.5625/1.020 and 0.5625/0.847.
-            double yy = Math.Pow(y, 2);
-            double xx_ = (xx__ + yy) / 1.020;
-            double zz_ = -(zz__ - yy) / 0.847;
+            double ySquared = Math.Pow(y, 2);
+            double xNew = (x + ySquared) / 1.020;
+            double zNew = -(z - ySquared) / 0.847;
 
             // The temporaries are reassigned so that the matrix below reads the finished X, Y and
             // Z values.
-            xx__ = xx_;
-            y = yy;
-            zz__ = zz_;
+            x = xNew;
+            y = ySquared;
+            z = zNew;
 
             // Linear combination of X, Y and Z into linear red, green and blue using the sRGB
             // matrix.
-            double x = xx__ * 3.2406 + y * -1.5372 + zz__ * -0.4986;
-            double g = xx__ * -0.9689 + y * 1.8758 + zz__ * 0.0415;
-            double b = xx__ * 0.0557 + y * -0.2040 + zz__ * 1.0570;
+            double r = x * 3.2406 + y * -1.5372 + z * -0.4986;
+            double g = x * -0.9689 + y * 1.8758 + z * 0.0415;
+            double b = x * 0.0557 + y * -0.2040 + z * 1.0570;
 
             // sRGB transfer curve: values at or below the threshold are scaled linearly, and
             // larger ones follow the 1/2.4 power curve.
-            if (x > 0.0031308)
-                x = 1.055 * Math.Pow(x, (1 / 2.4)) - 0.055;
+            if (r > 0.0031308)
+                r = 1.055 * Math.Pow(r, (1 / 2.4)) - 0.055;
             else
-                x = 12.92 * x;
+                r = 12.92 * r;
             if (g > 0.0031308)
                 g = 1.055 * Math.Pow(g, (1 / 2.4)) - 0.055;
             else
@@ -398,7 +398,7 @@ namespace GarviTo.MediaMaster.UI
 
             // Values outside 0..1 are clamped first so the byte cast cannot wrap; the cast then
             // truncates toward zero rather than rounding.
-            R = (byte)(Math.Max(0, Math.Min(1, x)) * 255);
+            R = (byte)(Math.Max(0, Math.Min(1, r)) * 255);
             G = (byte)(Math.Max(0, Math.Min(1, g)) * 255);
             B = (byte)(Math.Max(0, Math.Min(1, b)) * 255);
         }

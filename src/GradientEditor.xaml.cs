@@ -243,7 +243,7 @@ namespace GarviTo.MediaMaster.UI
 				data.Color = stop.Color;
 				this.GradientStops.Remove(stop);
 				this.gradientStopGrid.Children.Remove(path);
-				DragDropEffects effects = DragDrop.DoDragDrop(path, data, DragDropEffects.Copy | DragDropEffects.Move);
+				DragDrop.DoDragDrop(path, data, DragDropEffects.Copy | DragDropEffects.Move);
 				// The marker left the grid with the capture, so its mouse-up never comes to clear
 				// the flag.
 				this.codeChanged = false;

@@ -55,8 +55,8 @@ namespace GarviTo.MediaMaster.UI
 
                 if (_Swatches != null)
                 {
-                    foreach (var Swatch in value)
-                        layoutPanel.Children.Add(CreateElement(Swatch));
+                    foreach (var swatch in value)
+                        layoutPanel.Children.Add(CreateElement(swatch));
 
                     _Swatches.ItemAdded += _Swatches_ItemAdded;
                     _Swatches.ItemRemoved += _Swatches_ItemRemoved;
@@ -108,12 +108,12 @@ namespace GarviTo.MediaMaster.UI
 
         void _Swatches_ItemAdded(object sender, EventList<Swatch>.ListEventArgs e)
         {
-            FrameworkElement frw;
+            FrameworkElement element;
 
-            layoutPanel.Children.Insert(PanelIndex(e.Index),  frw = CreateElement(e.Item));
+            layoutPanel.Children.Insert(PanelIndex(e.Index),  element = CreateElement(e.Item));
 
             // Grows from 0 to the 18 px width set in CreateElement.
-            frw.BeginAnimation(FrameworkElement.WidthProperty, new DoubleAnimation(0, 18, new Duration(TimeSpan.FromSeconds(0.1))));
+            element.BeginAnimation(FrameworkElement.WidthProperty, new DoubleAnimation(0, 18, new Duration(TimeSpan.FromSeconds(0.1))));
         }
 
         private FrameworkElement CreateElement(Swatch swatch)
@@ -126,7 +126,7 @@ namespace GarviTo.MediaMaster.UI
                 Width = 18,
                 Height = 18,
                 BorderBrush = Brushes.Red,
-                Background = trans
+                Background = transparentBrush
             };
 
             Rectangle rect = new Rectangle();
@@ -144,12 +144,12 @@ namespace GarviTo.MediaMaster.UI
 
             #region Rename Swatch
 
-            StackPanel stckpnl = new StackPanel()
+            StackPanel renamePanel = new StackPanel()
             {
                 Orientation = Orientation.Horizontal,
             };
 
-            stckpnl.Children.Add(new TextBlock()
+            renamePanel.Children.Add(new TextBlock()
             {
                 VerticalAlignment = System.Windows.VerticalAlignment.Center,
                 Text = "Name:",
@@ -162,10 +162,10 @@ namespace GarviTo.MediaMaster.UI
                 Tag = swatch
             };
 
-            stckpnl.Children.Add(renameBox);
+            renamePanel.Children.Add(renameBox);
             menu.Items.Add(new MenuItem()
             {
-                Header = stckpnl,
+                Header = renamePanel,
                 Icon = new Image() { Source = AutoUICommand.GetImage("/Icons/Small/Rename.png") }
             });
 
@@ -223,21 +223,21 @@ namespace GarviTo.MediaMaster.UI
 
             if (data.ContainsGeneric<Swatch>())
             {
-                Swatch Swatch = data.GetData(typeof(Swatch)) as Swatch;
+                Swatch swatch = data.GetData(typeof(Swatch)) as Swatch;
                 // Dropping a swatch on itself changes nothing.
-                if (((targetBorder.Child as FrameworkElement).Tag as Swatch) == Swatch)
+                if (((targetBorder.Child as FrameworkElement).Tag as Swatch) == swatch)
                     return;
 
-                if (Swatches.Contains(Swatch))
+                if (Swatches.Contains(swatch))
                 {
                     // Removing a swatch that sits before the target shifts later items left, so
                     // the index is lowered; from index 1 to target 4 it lands at 3.
-                    if (Swatches.IndexOf(Swatch) < targetIndex)
+                    if (Swatches.IndexOf(swatch) < targetIndex)
                         targetIndex--;
-                    Swatches.Remove(Swatch);
+                    Swatches.Remove(swatch);
                 }
 
-                Swatches.Insert(targetIndex, Swatch);
+                Swatches.Insert(targetIndex, swatch);
             }
             else if (data.ContainsBrush)
             {
@@ -302,26 +302,26 @@ namespace GarviTo.MediaMaster.UI
             // inside it stays a click.
             if (new Rect(rect.RenderSize).Contains(e.GetPosition(rect)) == false)
             {
-                LinearGradientBrush liGraBrush = new LinearGradientBrush();
-                liGraBrush.GradientStops.Add(new GradientStop(Colors.LightBlue, 0));
-                liGraBrush.GradientStops.Add(new GradientStop(Colors.Blue, 0.5));
-                liGraBrush.GradientStops.Add(new GradientStop(Colors.LightBlue, 1));
+                LinearGradientBrush highlightBrush = new LinearGradientBrush();
+                highlightBrush.GradientStops.Add(new GradientStop(Colors.LightBlue, 0));
+                highlightBrush.GradientStops.Add(new GradientStop(Colors.Blue, 0.5));
+                highlightBrush.GradientStops.Add(new GradientStop(Colors.LightBlue, 1));
 
-                rect.Stroke = liGraBrush;
+                rect.Stroke = highlightBrush;
 
                 DragDropData data = new DragDropData();
 
-                Swatch Swatch = rect.Tag as Swatch;
+                Swatch swatch = rect.Tag as Swatch;
 
-                data.Brush = Swatch.Brush;
-                data.SetData(typeof(Swatch), Swatch);
+                data.Brush = swatch.Brush;
+                data.SetData(typeof(Swatch), swatch);
                 // The source collection travels with the swatch so a drop on another view's empty
                 // area can remove it there.
                 data.SetData(Swatches);
 
                 // DoDragDrop blocks until the drop ends, so resetting the stroke afterwards undoes
                 // the highlight.
-                var ret = DragDrop.DoDragDrop(rect, data, DragDropEffects.All);
+                DragDrop.DoDragDrop(rect, data, DragDropEffects.All);
                 rect.Stroke = null;
             }
         }
@@ -353,7 +353,7 @@ namespace GarviTo.MediaMaster.UI
         void SubscribeLayout()
         {
             layoutPanel.AllowDrop = true;
-            layoutPanel.Background = trans;
+            layoutPanel.Background = transparentBrush;
             layoutPanel.DragEnter += layoutPanel_DragEnter;
             layoutPanel.DragOver += layoutPanel_DragEnter;
             layoutPanel.DragLeave += layoutPanel_DragLeave;
@@ -408,14 +408,12 @@ namespace GarviTo.MediaMaster.UI
 
         void layoutPanel_DragLeave(object sender, DragEventArgs e)
         {
-            layoutPanel.Background = trans;
+            layoutPanel.Background = transparentBrush;
         }
 
         void layoutPanel_DragEnter(object sender, DragEventArgs e)
         {
-            bool res = IsDragDirectlyOver(e);
-
-            layoutPanel.Background = res ? Brushes.Blue : trans;
+            layoutPanel.Background = IsDragDirectlyOver(e) ? Brushes.Blue : transparentBrush;
         }
 
         /// <summary>
@@ -435,7 +433,7 @@ namespace GarviTo.MediaMaster.UI
         /// <summary>
         /// Shared by all instances; Brushes.Transparent is frozen, so sharing it is allowed.
         /// </summary>
-        static SolidColorBrush trans = Brushes.Transparent;
+        static SolidColorBrush transparentBrush = Brushes.Transparent;
 
         /// <summary>
         /// Replaces the scrolling wrap panel with a single horizontal row and moves the existing

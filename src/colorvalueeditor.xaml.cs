@@ -107,7 +107,7 @@ namespace GarviTo.MediaMaster.UI
             {
                 ColorValue c = colorValues.Children[i] as ColorValue;
                // Reads every slider back into fractions before building the new colour.
-               _Type[i] = (double)c.Value / (double)_Type.MaxValueOfValue(i);
+               _Type[i] = c.Value / (double)_Type.MaxValueOfValue(i);
             }
 
             Color = _Type.GetWPFColor();
