@@ -46,14 +46,14 @@ namespace GarviTo.MediaMaster.UI
 			}
 		}
 		/// <summary>
-		/// Fades target over half a second, from 0 to 1 when p is true and from 1 to 0 otherwise,
+		/// Fades target over half a second, from 0 to 1 when fadeIn is true and from 1 to 0 otherwise,
 		/// always starting from the end value rather than the current opacity.
 		/// </summary>
-		private void AnimateOpacity(UIElement target, bool p) {
+		private void AnimateOpacity(UIElement target, bool fadeIn) {
 			Storyboard sb = new Storyboard();
 			DoubleAnimation da = new DoubleAnimation() {
-				From = p ? 0 : 1,
-				To = p ? 1 : 0,
+				From = fadeIn ? 0 : 1,
+				To = fadeIn ? 1 : 0,
 				Duration = new Duration(TimeSpan.FromSeconds(0.5))
 			};
 			Storyboard.SetTarget(da, target);
@@ -276,9 +276,9 @@ namespace GarviTo.MediaMaster.UI
 		}
 		private void item_ToolTipOpening(object sender, ToolTipEventArgs e) {
 			ListViewItem item = (sender as ListViewItem);
-			FileToolTip ttp = (item.ToolTip as FileToolTip);
-			if(!ttp.everLoaded)
-				ttp.SetFile((item.Tag as FileSystemInfo));
+			FileToolTip toolTip = (item.ToolTip as FileToolTip);
+			if(!toolTip.everLoaded)
+				toolTip.SetFile((item.Tag as FileSystemInfo));
 		}
 		/// <summary>
 		/// Icons load only when an item first becomes visible, so a large folder does not extract
@@ -389,7 +389,7 @@ namespace GarviTo.MediaMaster.UI
 		/// </summary>
 		private ContextMenu _menu = new ContextMenu(){Placement = System.Windows.Controls.Primitives.PlacementMode.Bottom};
 		public ContextMenu menu { get { return _menu; } }
-		private void Button_Click(object sender, RoutedEventArgs e) {
+		private void actionButton_Click(object sender, RoutedEventArgs e) {
 			switch(ActionMode) {
 				case ActionButtonMode.Refresh: Refresh(); break;
 				case ActionButtonMode.Stop: Stop(); break;

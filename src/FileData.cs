@@ -62,22 +62,22 @@ namespace GarviTo.MediaMaster.UI
                   size /= 1024;
                   order++;
               }
-              string z;
+              string unit;
               switch(order){
                 case 0:
-                    z= "b";break;
+                    unit= "b";break;
                 case 1:
-                    z= "kb";break;
+                    unit= "kb";break;
                 case 2:
-                    z= "mb";break;
+                    unit= "mb";break;
                 case 3:
-                    z= "gb";break;
+                    unit= "gb";break;
                 case 4:
-                    z= "tb";break;
+                    unit= "tb";break;
                 default:
-                    z = "";break;
+                    unit = "";break;
             }
-              return size.ToString() + z;
+              return size.ToString() + unit;
         }
 
         public static FileSystemInfo[] GetFilesAndFolders(string path)
@@ -157,10 +157,10 @@ namespace GarviTo.MediaMaster.UI
                     //default folder icon.
                     try
                     {
-                        string p = Environment.GetFolderPath(Environment.SpecialFolder.System);
-                        p = Path.GetDirectoryName(p);
+                        string windowsFolder = Environment.GetFolderPath(Environment.SpecialFolder.System);
+                        windowsFolder = Path.GetDirectoryName(windowsFolder);
                         return Extract(
-                            Path.Combine(p, "explorer.exe"),
+                            Path.Combine(windowsFolder, "explorer.exe"),
                             Size);
                     }
                     catch
@@ -169,42 +169,42 @@ namespace GarviTo.MediaMaster.UI
                 }
 
                 IntPtr hIcon;
-                SHFILEINFO FileInfo;
-                FileInfo = new SHFILEINFO();
+                SHFILEINFO shellInfo;
+                shellInfo = new SHFILEINFO();
 
                 int iIconSize;
                 if (Size == IconSize.Large)
                 {
                     //Get the attributes
-                    SHGetFileInfo(File, FILE_ATTRIBUTE_NORMAL, ref FileInfo,
-                    (uint)Marshal.SizeOf(FileInfo),
+                    SHGetFileInfo(File, FILE_ATTRIBUTE_NORMAL, ref shellInfo,
+                    (uint)Marshal.SizeOf(shellInfo),
                     SHGFI_ICON | SHGFI_USEFILEATTRIBUTES);
                     //Not really needed, but in case there's one stored
                     //with the file we can prevent padding with 32x32
-                    IntPtr firstIcon = FileInfo.hIcon;
-                    SHGetFileInfo(File, 0, ref FileInfo, (uint)Marshal.SizeOf(FileInfo),
+                    IntPtr firstIcon = shellInfo.hIcon;
+                    SHGetFileInfo(File, 0, ref shellInfo, (uint)Marshal.SizeOf(shellInfo),
                     SHGFI_ICON | SHGFI_LARGEICON);
                     // The first call's icon is released once the second has given another.
-                    if (FileInfo.hIcon != firstIcon) DestroyIcon(firstIcon);
+                    if (shellInfo.hIcon != firstIcon) DestroyIcon(firstIcon);
                     // The shell allocates this icon handle; it must be released with DestroyIcon
                     // after the bitmap is copied from it.
-                    hIcon = FileInfo.hIcon;
+                    hIcon = shellInfo.hIcon;
                     iIconSize = 32;
                 }
                 else
                 {
-                    SHGetFileInfo(File, 0, ref FileInfo, (uint)Marshal.SizeOf(FileInfo),
+                    SHGetFileInfo(File, 0, ref shellInfo, (uint)Marshal.SizeOf(shellInfo),
                     SHGFI_SMALLICON | SHGFI_ICON);
-                    hIcon = FileInfo.hIcon;
+                    hIcon = shellInfo.hIcon;
                     iIconSize = 16;
                 }
                 // Any failure, including a zero handle, falls to the catch and yields null, so
                 // callers must handle a missing icon.
-                BitmapSource i= Imaging.CreateBitmapSourceFromHIcon(hIcon,
+                BitmapSource bitmap= Imaging.CreateBitmapSourceFromHIcon(hIcon,
                     new Int32Rect(0, 0, iIconSize, iIconSize),
                     BitmapSizeOptions.FromWidthAndHeight(iIconSize, iIconSize));
                 DestroyIcon(hIcon);
-                return i;
+                return bitmap;
             }
             catch
             {

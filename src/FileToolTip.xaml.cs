@@ -84,17 +84,17 @@ namespace GarviTo.MediaMaster.UI
 			if (info.icon != null && !info.icon.IsFrozen) info.icon.Freeze();
 
 
-				string fileInfo;
+				string details;
 				// An attribute value of -1 is treated as an entry that cannot be read, such as an
 				// empty drive.
 				if (file.Attributes == (FileAttributes)(-1))
-					fileInfo = "Not Ready";
+					details = "Not Ready";
 				else
-					fileInfo = file.Attributes.ToString();
+					details = file.Attributes.ToString();
 
 				if (iconRaw != null)
 				{
-					fileInfo += "\r\n" + iconRaw.PixelWidth + "x" + iconRaw.PixelHeight;
+					details += "\r\n" + iconRaw.PixelWidth + "x" + iconRaw.PixelHeight;
 
 					BitmapMetadata metaData = iconRaw.Metadata as BitmapMetadata;
 					if (metaData != null)
@@ -104,37 +104,37 @@ namespace GarviTo.MediaMaster.UI
 						try
 						{
 							if (!String.IsNullOrEmpty(metaData.Title))
-								fileInfo += "\r\nTitle: " + metaData.Title;
+								details += "\r\nTitle: " + metaData.Title;
 							if (!String.IsNullOrEmpty(metaData.Subject))
-								fileInfo += "\r\nSubject: " + metaData.Subject;
+								details += "\r\nSubject: " + metaData.Subject;
 							if (metaData.Author != null && metaData.Author.Count > 0)
-								fileInfo += "\r\nAuthor: " + String.Join(", ", metaData.Author);
+								details += "\r\nAuthor: " + String.Join(", ", metaData.Author);
 							if (!String.IsNullOrEmpty(metaData.DateTaken))
-								fileInfo += "\r\nTaken: " + metaData.DateTaken;
+								details += "\r\nTaken: " + metaData.DateTaken;
 							if (!String.IsNullOrEmpty(metaData.Comment))
-								fileInfo += "\r\nComment: " + metaData.Comment;
+								details += "\r\nComment: " + metaData.Comment;
 							if (!String.IsNullOrEmpty(metaData.Copyright))
-								fileInfo += "\r\nCopyright: " + metaData.Copyright;
+								details += "\r\nCopyright: " + metaData.Copyright;
 							if (metaData.Keywords != null && metaData.Keywords.Count > 0)
-								fileInfo += "\r\nKeywords: " + String.Join(", ", metaData.Keywords);
+								details += "\r\nKeywords: " + String.Join(", ", metaData.Keywords);
 							// A location of just "/" is the root query path with nothing under it,
 							// so it is skipped.
 							if (!String.IsNullOrEmpty(metaData.Location) && metaData.Location.Trim() != "/")
-								fileInfo += "\r\nLocation: " + metaData.Location;
+								details += "\r\nLocation: " + metaData.Location;
 							if (metaData.Rating > 0)
-								fileInfo += "\r\nRating: " + metaData.Rating;
+								details += "\r\nRating: " + metaData.Rating;
 							if (!String.IsNullOrEmpty(metaData.CameraManufacturer))
 							{
-								fileInfo += "\r\nCamera: " + metaData.CameraManufacturer;
-								fileInfo += " " + metaData.CameraModel;
+								details += "\r\nCamera: " + metaData.CameraManufacturer;
+								details += " " + metaData.CameraModel;
 							}
 						}
 						catch { };
 					}
 				}
 
-				fileInfo += file is FileInfo ? "\r\n" + FileData.FileSize((file as FileInfo).Length) : String.Empty;
-				info.description = fileInfo;
+				details += file is FileInfo ? "\r\n" + FileData.FileSize((file as FileInfo).Length) : String.Empty;
+				info.description = details;
 				// Queued at Background priority; the catch keeps a failure here from reaching the
 				// dispatcher.
 				lock (activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.Background, new ThreadStart(delegate()
@@ -158,14 +158,13 @@ namespace GarviTo.MediaMaster.UI
 				// Set as soon as the details are queued, before any size is worked out.
 				everLoaded = true;
 
-				ThreadStart doneDelegate = null;
 				// A drive root's size is its used space (total minus free), taken at once instead
 				// of walking every folder.
 				foreach (DriveInfo drive in DriveInfo.GetDrives())
 				{
 					if (drive.RootDirectory.FullName == file.FullName)
 					{
-						lock (activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, doneDelegate ?? (doneDelegate = new ThreadStart(delegate()
+						lock (activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new ThreadStart(delegate()
 						{
 							try
 							{
@@ -173,7 +172,7 @@ namespace GarviTo.MediaMaster.UI
 								wait.Visibility = System.Windows.Visibility.Collapsed;
 							}
 							catch { };
-						}))));
+						})));
 						// Returns so the recursive folder walk never runs for a drive root.
 						return;
 					}
@@ -215,9 +214,9 @@ namespace GarviTo.MediaMaster.UI
 			try { foreach (DirectoryInfo subDirectory in directory.GetDirectories()) size += FindSize(subDirectory); } catch { };
 			// The subfolders have added themselves to the running total, so only this folder's
 			// own files are added to it here.
-			long subfolders = size;
+			long subfolderSize = size;
 			try { foreach (FileInfo file in directory.GetFiles()) try { size += file.Length; } catch { } } catch { };
-			totalSize += size - subfolders;
+			totalSize += size - subfolderSize;
 			lock (activeOperations) activeOperations.Add(Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new ThreadStart(delegate()
 			{
 				sizeTextBlock.Text = "Size: " + FileData.FileSize(totalSize);

@@ -34,7 +34,7 @@ namespace GarviTo.MediaMaster.UI
             {
                 // Children must already mirror the result list index for index; a set at an index
                 // not yet present throws.
-                listView.Children[e.Index] = e.Item.Element;
+                resultsPanel.Children[e.Index] = e.Item.Element;
             }));
         }
 
@@ -42,7 +42,7 @@ namespace GarviTo.MediaMaster.UI
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                listView.Children.Clear();
+                resultsPanel.Children.Clear();
             }));
         }
 
@@ -50,7 +50,7 @@ namespace GarviTo.MediaMaster.UI
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                listView.Children.RemoveAt(e.Index);
+                resultsPanel.Children.RemoveAt(e.Index);
             }));
         }
 
@@ -60,7 +60,7 @@ namespace GarviTo.MediaMaster.UI
             {
                 // Insert at the event's index keeps panel order identical to the result list
                 // order.
-                listView.Children.Insert(e.Index, e.Item.Element);
+                resultsPanel.Children.Insert(e.Index, e.Item.Element);
             }));
         }
 
