@@ -26,11 +26,9 @@ namespace GarviTo.MediaMaster.UI
 
             double width = 0;
             Size baseSize = RenderSize;
-            UIElement child;
 
-            foreach(object x in Children)
+            foreach(UIElement child in Children)
             {
-                child = (UIElement)x;
                 // A child collapsed by an earlier, narrower size is shown again; it keeps the
                 // RenderSize from when it was last arranged.
                 child.Visibility = Visibility.Visible;
@@ -46,9 +44,8 @@ namespace GarviTo.MediaMaster.UI
             {
                 UIElement largest = null;
 
-                foreach(object x in Children)
+                foreach(UIElement child in Children)
                 {
-                    child = (UIElement)x;
                     if (child.Visibility != Visibility.Collapsed && (largest == null || child.RenderSize.Width > largest.RenderSize.Width))
                         largest = child;
                 }

@@ -20,7 +20,7 @@ namespace GarviTo.MediaMaster.UI
             SizeChanged += new SizeChangedEventHandler(DocumentWindow_SizeChanged);
             Closed += new RoutedEventHandler(DocumentWindow_Closed);
             WindowStateChanged += new RoutedEventHandler(DocumentWindow_WindowStateChanged);
-            // Both bindings use b_CanExecute, so Save and Close are always enabled.
+            // Both bindings use AlwaysCanExecute, so Save and Close are always enabled.
             MakeBinding(ApplicationCommands.Save).Executed += Save_Executed;
             MakeBinding(ApplicationCommands.Close).Executed += Close_Executed;
         }
@@ -31,7 +31,7 @@ namespace GarviTo.MediaMaster.UI
         /// </summary>
         void DocumentWindow_WindowStateChanged(object sender, RoutedEventArgs e)
         {
-            ((ILayersWindowItem)Document).IsVisible = WindowState != WindowState.Minimized;
+            Document.IsVisible = WindowState != WindowState.Minimized;
         }
 
         void DocumentWindow_Closed(object sender, RoutedEventArgs e)
@@ -84,30 +84,30 @@ namespace GarviTo.MediaMaster.UI
             Close();
         }
 
-        private CommandBinding MakeBinding(ICommand c)
+        private CommandBinding MakeBinding(ICommand command)
         {
-            return MakeBinding(c, null);
+            return MakeBinding(command, null);
         }
 
-        private CommandBinding MakeBinding(ICommand c, ExecutedRoutedEventHandler e)
+        private CommandBinding MakeBinding(ICommand command, ExecutedRoutedEventHandler executed)
         {
-            return MakeBinding(c, e, b_CanExecute);
+            return MakeBinding(command, executed, AlwaysCanExecute);
         }
 
         private CommandBinding MakeBinding
-            (ICommand c, ExecutedRoutedEventHandler e, CanExecuteRoutedEventHandler can)
+            (ICommand command, ExecutedRoutedEventHandler executed, CanExecuteRoutedEventHandler canExecute)
         {
-            CommandBinding cb = new CommandBinding();
-            cb.Command = c;
-            if (e != null)
-                cb.Executed += e;
-            if (can != null)
-                cb.CanExecute += can;
-            CommandBindings.Add(cb);
-            return cb;
+            CommandBinding binding = new CommandBinding();
+            binding.Command = command;
+            if (executed != null)
+                binding.Executed += executed;
+            if (canExecute != null)
+                binding.CanExecute += canExecute;
+            CommandBindings.Add(binding);
+            return binding;
         }
 
-        void b_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        void AlwaysCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = true;
         }
@@ -289,12 +289,12 @@ namespace GarviTo.MediaMaster.UI
         void _Document_NameChanged(object sender, EventArgs e)
         {
             // The window caption follows the document name.
-            Header = ((ISearchResult)Document).Name;
+            Header = Document.Name;
         }
 
         private void _Document_IsVisibleChanged(object sender, EventArgs e)
         {
-            if(((ILayersWindowItem)Document).IsVisible)
+            if(Document.IsVisible)
                 WindowState = WindowState.Normal;
             else
                 WindowState = WindowState.Minimized;

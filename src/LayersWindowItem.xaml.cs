@@ -19,20 +19,20 @@ namespace GarviTo.MediaMaster.UI
         public LayersWindowItem()
         {
             InitializeComponent();
-            GarviTo.MediaMaster.UICommands.FocusedDocumentChanged += new EventHandler(UICommands_FocusedDocumentChanged);
-            GarviTo.MediaMaster.UICommands.FocusedLayerChanged += new EventHandler(UICommands_FocusedDocumentChanged);
+            GarviTo.MediaMaster.UICommands.FocusedDocumentChanged += new EventHandler(UICommands_FocusedItemChanged);
+            GarviTo.MediaMaster.UICommands.FocusedLayerChanged += new EventHandler(UICommands_FocusedItemChanged);
         }
 
         /// <summary>
         /// Shows a border around the item that is the focused document or focused layer. Every
         /// other item loses the border and leaves rename mode.
         /// </summary>
-        void UICommands_FocusedDocumentChanged(object sender, EventArgs e)
+        void UICommands_FocusedItemChanged(object sender, EventArgs e)
         {
-            bool single= Item == UICommands.FocusedDocument || Item == UICommands.FocusedLayer;
-            this.BorderThickness = new Thickness(single?1: 0);
-            panel.Margin = new Thickness(single?0: 1);
-            if (!single) EditMode = false;
+            bool isFocused= Item == UICommands.FocusedDocument || Item == UICommands.FocusedLayer;
+            this.BorderThickness = new Thickness(isFocused?1: 0);
+            panel.Margin = new Thickness(isFocused?0: 1);
+            if (!isFocused) EditMode = false;
         }
 
         private ILayersWindowItem _Item;
@@ -44,7 +44,7 @@ namespace GarviTo.MediaMaster.UI
                 if (_Item != null)
                 {
                     _Item.IsSelectedChanged -= value_IsSelectedChanged;
-                    _Item.IsVisibleChanged -= value_IsVisibledChanged;
+                    _Item.IsVisibleChanged -= value_IsVisibleChanged;
                     _Item.NameChanged -= value_NameChanged;
                     _Item.SubItemAdded -= value_SubItemAdded;
                     _Item.SubItemRemoved -= value_SubItemRemoved;
@@ -55,7 +55,7 @@ namespace GarviTo.MediaMaster.UI
                 if (value != null)
                 {
                     value.IsSelectedChanged += value_IsSelectedChanged;
-                    value.IsVisibleChanged += value_IsVisibledChanged;
+                    value.IsVisibleChanged += value_IsVisibleChanged;
                     value.NameChanged += value_NameChanged;
                     value.SubItemAdded += value_SubItemAdded;
                     value.SubItemRemoved += value_SubItemRemoved;
@@ -65,8 +65,8 @@ namespace GarviTo.MediaMaster.UI
                 // Runs even when value is null. The handlers read Item.IsVisible and Item.Name, so
                 // assigning null throws here.
                 value_IsSelectedChanged(value, EventArgs.Empty);
-                UICommands_FocusedDocumentChanged(value, EventArgs.Empty);
-                value_IsVisibledChanged(value, EventArgs.Empty);
+                UICommands_FocusedItemChanged(value, EventArgs.Empty);
+                value_IsVisibleChanged(value, EventArgs.Empty);
                 value_NameChanged(value, EventArgs.Empty);
                 // Runs after the new item is in place because EditMode reads Item.CanRename.
                 EditMode = false;
@@ -145,7 +145,7 @@ namespace GarviTo.MediaMaster.UI
             nameText.Text = Item.Name;
             nameBox.Text = Item.Name;
         }
-        void value_IsVisibledChanged(object sender, EventArgs e)
+        void value_IsVisibleChanged(object sender, EventArgs e)
         {
             eyeImage.Visibility = Item.IsVisible ? Visibility.Visible : Visibility.Hidden;
         }
@@ -160,7 +160,7 @@ namespace GarviTo.MediaMaster.UI
         /// Without Ctrl, the click clears all selection and selects only this item. With Ctrl, it
         /// toggles this item. Clicking a layer also focuses its parent document.
         /// </summary>
-        private void UserControl_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void highlightArea_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             if ((Keyboard.Modifiers & ModifierKeys.Control) == 0)
                 DeselectAll();
@@ -283,7 +283,7 @@ namespace GarviTo.MediaMaster.UI
             if (this.subItemsGrid != null) this.subItemsGrid.Visibility = Visibility.Collapsed;
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void eyeButton_Click(object sender, RoutedEventArgs e)
         {
             if (Item != null) Item.IsVisible = !Item.IsVisible;
         }

@@ -8,7 +8,6 @@ using System.Speech;
 using System.Windows.Controls.Primitives;
 using Microsoft.Win32;
 using System.Printing;
-using MicrosoftX = System.Windows.Documents;
 using System.Windows.Interop;
 
 namespace GarviTo.MediaMaster.UI

@@ -12,8 +12,8 @@ namespace GarviTo.MediaMaster.UI
     /// </summary>
     public partial class NumericUpDown : UserControl
     {
-        private static readonly RoutedUICommand _NumberUpCommand = new RoutedUICommand("NumberUp", "NumberUp", typeof(NumericUpDown), new InputGestureCollection(new[] { new KeyGesture(Key.Up), new KeyGesture(Key.Prior) }));
-        private static readonly RoutedUICommand _NumberDownCommand = new RoutedUICommand("NumberDown", "NumberDown", typeof(NumericUpDown), new InputGestureCollection(new[] { new KeyGesture(Key.Down), new KeyGesture(Key.Next) }));
+        private static readonly RoutedUICommand _NumberUpCommand = new RoutedUICommand("NumberUp", "NumberUp", typeof(NumericUpDown), new InputGestureCollection(new[] { new KeyGesture(Key.Up), new KeyGesture(Key.PageUp) }));
+        private static readonly RoutedUICommand _NumberDownCommand = new RoutedUICommand("NumberDown", "NumberDown", typeof(NumericUpDown), new InputGestureCollection(new[] { new KeyGesture(Key.Down), new KeyGesture(Key.PageDown) }));
         /// <summary>
         /// Identifies the <see cref="Value"/> dependency property.
         /// </summary>
@@ -274,10 +274,10 @@ namespace GarviTo.MediaMaster.UI
 
             // Arrow and page keys step here directly, besides the command gestures bound to the
             // same keys.
-            if (e.Key == Key.Up || e.Key == Key.Prior)
+            if (e.Key == Key.Up || e.Key == Key.PageUp)
                 UpCommand_Executed(sender, null);
 
-            if (e.Key == Key.Down || e.Key == Key.Next)
+            if (e.Key == Key.Down || e.Key == Key.PageDown)
                 DownCommand_Executed(sender, null);
 
             switch (e.Key)

@@ -45,8 +45,7 @@ namespace GarviTo.MediaMaster.UI
         {
             ResourceDictionary theme =
                 Application.Current.FindResource(pathName) as ResourceDictionary;
-            ThemeData td = new ThemeData() { Name = name, dictionary = theme};
-            return td;
+            return new ThemeData() { Name = name, dictionary = theme};
         }
 
         /// <summary>
@@ -55,7 +54,7 @@ namespace GarviTo.MediaMaster.UI
         /// <returns></returns>
         public static IEnumerable<ThemeData> GetInstalledThemes()
         {
-            List<ThemeData> tdl = new List<ThemeData>();
+            List<ThemeData> themes = new List<ThemeData>();
 
             //*************************************
             string codeBase = System.Reflection.Assembly.GetCallingAssembly().CodeBase;
@@ -66,28 +65,28 @@ namespace GarviTo.MediaMaster.UI
             codeBase = Path.GetDirectoryName(codeBase);
             //*****************************************
 
-            tdl.Add(defaultTheme);
+            themes.Add(defaultTheme);
             // aeroTheme is only set here, so glass comparisons against it work after this method
             // has run.
             aeroTheme = GetSystemTheme("Aero", "aero.normalcolor");
-            tdl.Add(aeroTheme);
-            tdl.Add(GetSystemTheme("Classic", "classic"));
-            tdl.Add(GetSystemTheme("XP Olive Green", "luna.homestead"));
-            tdl.Add(GetSystemTheme("XP Silver", "luna.metallic"));
-            tdl.Add(GetSystemTheme("XP Blue", "luna.normalcolor"));
-            tdl.Add(GetSystemTheme("XP Royale", "royale.normalcolor"));
+            themes.Add(aeroTheme);
+            themes.Add(GetSystemTheme("Classic", "classic"));
+            themes.Add(GetSystemTheme("XP Olive Green", "luna.homestead"));
+            themes.Add(GetSystemTheme("XP Silver", "luna.metallic"));
+            themes.Add(GetSystemTheme("XP Blue", "luna.normalcolor"));
+            themes.Add(GetSystemTheme("XP Royale", "royale.normalcolor"));
             // A missing Themes folder leaves only the built-in themes; every file in it is loaded
             // as a theme named after its file name.
             try
             {
-                string[] s1 = Directory.GetFiles(Path.Combine(codeBase, "Themes"));
-                foreach (string s in s1)
-                    tdl.Add(new ThemeData(Path.GetFileNameWithoutExtension(s), s));
+                string[] themeFiles = Directory.GetFiles(Path.Combine(codeBase, "Themes"));
+                foreach (string themeFile in themeFiles)
+                    themes.Add(new ThemeData(Path.GetFileNameWithoutExtension(themeFile), themeFile));
             }
             catch
             {
             }
-            return tdl;
+            return themes;
         }
 
         /// <summary>
@@ -246,8 +245,7 @@ namespace GarviTo.MediaMaster.UI
             {
                 using (Stream stream = File.OpenRead(FilePath))
                 {
-                    object obj = System.Windows.Markup.XamlReader.Load(stream);
-                    dictionary = obj as ResourceDictionary;
+                    dictionary = System.Windows.Markup.XamlReader.Load(stream) as ResourceDictionary;
                 }
             }
             return dictionary;

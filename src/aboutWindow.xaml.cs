@@ -31,12 +31,12 @@ namespace GarviTo.MediaMaster.UI
             }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
             Close();
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void HelpButton_Click(object sender, RoutedEventArgs e)
         {
             App.HelpWindow.Show();
             App.HelpWindow.Activate();
@@ -65,12 +65,12 @@ namespace GarviTo.MediaMaster.UI
             updatesWindow.Activate();
         }
 
-        private void Hyperlink_Click(object sender, RoutedEventArgs e)
+        private void TermsOfUseLink_Click(object sender, RoutedEventArgs e)
         {
             MessageBox.Show("The terms of use will show up in help.");
         }
 
-        private void Hyperlink_Click_1(object sender, RoutedEventArgs e)
+        private void WebLink_Click(object sender, RoutedEventArgs e)
         {
             // Opens the clicked link's address with the shell's default handler.
             System.Diagnostics.Process.Start((sender as System.Windows.Documents.Hyperlink).NavigateUri.OriginalString);
