@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using MouseGesture = System.Windows.Input.MouseGesture;
 
 
 namespace GarviTo.MediaMaster.UI
@@ -238,7 +237,7 @@ namespace GarviTo.MediaMaster.UI
             "About",
             "Shows a window that provides information about this program.",
             new InputGesture[] { new KeyGesture(Key.F1, ModifierKeys.Shift) },
-            "About", "Version", "Information") as AutoUICommand;
+            "About", "Version", "Information");
         #endregion
         #region Variable: _Updates
         /// <summary>
@@ -249,7 +248,7 @@ namespace GarviTo.MediaMaster.UI
             "Updates",
             "Shows a window that provides a way to update or upgrade MediaMaster. Please note that upgrades will require a payment to install.",
             new InputGesture[] { new KeyGesture(Key.F1, ModifierKeys.Control) },
-            "Update", "Upgrade") as AutoUICommand;
+            "Update", "Upgrade");
         #endregion
         #region Variable: _FullScreen
 
@@ -381,7 +380,7 @@ namespace GarviTo.MediaMaster.UI
             "Deletes the selected layers",
             true,
             "Delete",
-            new KeyGesture(Key.Delete)) as AutoUICommand;
+            new KeyGesture(Key.Delete));
         #endregion
         #region Variable: _RenameLayer
         /// <summary>
@@ -393,7 +392,7 @@ namespace GarviTo.MediaMaster.UI
             "Puts the focused layer into rename mode so that it may be renamed.",
             true,
             "Rename",
-            new KeyGesture(Key.F2)) as AutoUICommand;
+            new KeyGesture(Key.F2));
         #endregion
 
         #region Variable: _Close
@@ -405,7 +404,7 @@ namespace GarviTo.MediaMaster.UI
         private static readonly AutoUICommand _Close = Make(
             "Close",
             "Closes the current document.",
-            new KeyGesture(Key.F4, ModifierKeys.Control)) as AutoUICommand;
+            new KeyGesture(Key.F4, ModifierKeys.Control));
         #endregion
         #region Variable: _CloseAll
         /// <summary>
@@ -415,7 +414,7 @@ namespace GarviTo.MediaMaster.UI
         private static readonly AutoUICommand _CloseAll = Make(
             "Close All",
             "Closes all documents that are currently open in this window.",
-            new KeyGesture(Key.F4, ModifierKeys.Control | ModifierKeys.Shift)) as AutoUICommand;
+            new KeyGesture(Key.F4, ModifierKeys.Control | ModifierKeys.Shift));
         #endregion
         /// <summary>
         /// Static field initializers run in textual order before this body, so every command field

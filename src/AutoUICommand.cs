@@ -325,14 +325,14 @@ namespace GarviTo.MediaMaster.UI
                         HorizontalAlignment = System.Windows.HorizontalAlignment.Center
                     });
 
-                    var inkButton = new Button()
+                    var runButton = new Button()
                     {
                         Margin = new Thickness(1)
                     };
                     // Goes through the attached property so this button gets the same icon,
                     // tooltip and dimming as any other command button.
-                    UI.AutoUICommand.SetCommand(inkButton, this);
-                    stackPanel.Children.Add(inkButton);
+                    UI.AutoUICommand.SetCommand(runButton, this);
+                    stackPanel.Children.Add(runButton);
 
                     stackPanel.Children.Add(new Button()
                     {

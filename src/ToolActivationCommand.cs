@@ -54,7 +54,7 @@ namespace GarviTo.MediaMaster.UI
             InitializeComponent();
         }
 
-        private void UserControl_Activating(object sender, System.Windows.RoutedEventArgs e)
+        private void RefreshPrinters(object sender, System.Windows.RoutedEventArgs e)
         {
             // The selected name is captured before Clear, which discards the current selection.
             string selectedPrinter = PrintersList.SelectedItem != null ? ((PrintersList.SelectedItem as System.Windows.Controls.ComboBoxItem).Content as LabeledImageContent).Text : null;
@@ -74,7 +74,7 @@ namespace GarviTo.MediaMaster.UI
                 System.Windows.Controls.ComboBoxItem item = new System.Windows.Controls.ComboBoxItem();
                 LabeledImageContent content = new LabeledImageContent();
                 content.Text = pq.Name;
-                string imageName = "Printer" + ((defPrinter == pq.Name) ? "Default" : ""); ;
+                string imageName = "Printer" + ((defPrinter == pq.Name) ? "Default" : "");
                 content.Source = AutoUICommand.GetImage("OrbDialogs/" + imageName + ".png");
                 item.Content = content;
                 PrintersList.Items.Add(item);
@@ -99,7 +99,7 @@ namespace GarviTo.MediaMaster.UI
         {
             // The printer list is rebuilt every time the panel is shown, so newly installed
             // printers and default changes appear.
-            this.UserControl_Activating(this, new System.Windows.RoutedEventArgs());
+            this.RefreshPrinters(this, new System.Windows.RoutedEventArgs());
         }
 
         public void OnHidden()

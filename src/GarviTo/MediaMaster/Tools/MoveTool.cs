@@ -15,7 +15,7 @@ namespace GarviTo.MediaMaster.Tools
 {
     public class MoveTool : Tool
     {
-        private static Cursor c;
+        private static Cursor hoverCursor;
 
         static MoveTool()
         {
@@ -52,7 +52,7 @@ namespace GarviTo.MediaMaster.Tools
 
         public override Cursor MouseHover(ToolMouseEventArgs p)
         {
-            return c;
+            return hoverCursor;
         }
 
         public override void MouseUp(ToolMouseEventArgs p)

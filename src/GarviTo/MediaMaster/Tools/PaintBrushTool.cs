@@ -14,12 +14,12 @@ namespace GarviTo.MediaMaster.Tools
 		/// </summary>
 		public override void MouseDown(ToolMouseEventArgs p) {
 			base.MouseDown(p);
-			GarviTo.MediaMaster.RasterLayer l = (RasterLayer)UICommands.FocusedLayer;
+			RasterLayer layer = (RasterLayer)UICommands.FocusedLayer;
 			canvas = new InkCanvas(){Background = Brushes.Transparent, DefaultDrawingAttributes = new System.Windows.Ink.DrawingAttributes() {
 				Color = Colors.Red,
 				Width = 100
 			}};
-			l.InnerGrid.Children.Add(canvas);
+			layer.InnerGrid.Children.Add(canvas);
 		}
 		public override void MouseUp(ToolMouseEventArgs p) {
 			base.MouseUp(p);
