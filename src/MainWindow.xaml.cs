@@ -547,14 +547,14 @@ namespace GarviTo.MediaMaster.UI
 			// The IsDeferredScrollingEnabled attached property serves as each item's locked flag.
 			// It is read before anything is reset, so clicking a locked item unlocks it and
 			// clicking an unlocked item locks it.
-			bool leave = !ScrollViewer.GetIsDeferredScrollingEnabled(sender as DependencyObject);
+			bool lockItem = !ScrollViewer.GetIsDeferredScrollingEnabled(sender as DependencyObject);
 			locked = false;
 			if (ActiveOrbMenuElement != null) setOrbMenuItemLockedState(ActiveOrbMenuElement, false);
 			// For an item inside a Grid, the Grid is the element that owns the settings panel.
 			if ((sender as FrameworkElement).Parent is Grid) orbMenuItem_MouseOver((sender as FrameworkElement).Parent, e);
 			else orbMenuItem_MouseOver(sender, e);
-			locked = leave;
-			if (ActiveOrbMenuElement != null) setOrbMenuItemLockedState(sender as FrameworkElement, leave);
+			locked = lockItem;
+			if (ActiveOrbMenuElement != null) setOrbMenuItemLockedState(sender as FrameworkElement, lockItem);
 		}
 
 		private void AnimateOpacity(UIElement element, double from, double to, double seconds)
@@ -650,10 +650,9 @@ namespace GarviTo.MediaMaster.UI
 		}
 		private void SetLockedItem(FrameworkElement item, ExecutedRoutedEventArgs e)
 		{
-			Object orginalSource = e.OriginalSource;
 			// A click on the item itself is already handled by MenuItem_Click, so locking is
 			// skipped here.
-			if (orginalSource == item) return;
+			if (e.OriginalSource == item) return;
 			SetLockedItem(item);
 		}
 
@@ -887,11 +886,11 @@ namespace GarviTo.MediaMaster.UI
 			// Cut is allowed only when both Copy and Delete are allowed. e.CanExecute is read
 			// after each call because both calls write to it.
 			CopyCommand_CanExecute(sender, e);
-			bool test1 = e.CanExecute;
+			bool canCopy = e.CanExecute;
 			DeleteCommand_CanExecute(sender, e);
-			bool test2 = e.CanExecute;
+			bool canDelete = e.CanExecute;
 
-			e.CanExecute = test1 && test2;
+			e.CanExecute = canCopy && canDelete;
 		}
 
 		private void CopyCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -1039,8 +1038,7 @@ namespace GarviTo.MediaMaster.UI
 						ICommand command = (element as ICommandSource).Command;
 						if (command is AutoUICommand)
 						{
-							AutoUICommand aCommand = command as AutoUICommand;
-							ShowHelp(aCommand);
+							ShowHelp(command as AutoUICommand);
 						}
 						return;
 					}
@@ -1137,8 +1135,7 @@ namespace GarviTo.MediaMaster.UI
 
 						foreach (TextBlock text in textBlocksOnGlass)
 						{
-							TextBlock tb = text as TextBlock;
-							tb.Foreground = textBrush;
+							text.Foreground = textBrush;
 						}
 						foreach (MenuItem mi in classicMenu.Items)
 						{
@@ -1166,8 +1163,7 @@ namespace GarviTo.MediaMaster.UI
 
 						foreach (TextBlock text in textBlocksOnGlass)
 						{
-							TextBlock tb = text as TextBlock;
-							tb.SetResourceReference(TextBlock.ForegroundProperty, "textColor");
+							text.SetResourceReference(TextBlock.ForegroundProperty, "textColor");
 						}
 						foreach (MenuItem mi in classicMenu.Items)
 						{
@@ -1371,24 +1367,24 @@ namespace GarviTo.MediaMaster.UI
 
 		private void statusButton1_Click(object sender, RoutedEventArgs e)
 		{
-			MessageBoxResult tmp;
+			MessageBoxResult result;
 			// The meaning of each button depends on the layout last shown. Button 1 means OK or
 			// Yes.
 			switch (messageButton)
 			{
 				case MessageBoxButton.OK:
 				case MessageBoxButton.OKCancel:
-					tmp = MessageBoxResult.OK;
+					result = MessageBoxResult.OK;
 					break;
 				case MessageBoxButton.YesNoCancel:
 				case MessageBoxButton.YesNo:
-					tmp = MessageBoxResult.Yes;
+					result = MessageBoxResult.Yes;
 					break;
 				default:
-					tmp = MessageBoxResult.None;
+					result = MessageBoxResult.None;
 					break;
 			}
-			if (messageCallback != null) messageCallback(tmp);
+			if (messageCallback != null) messageCallback(result);
 			// ResetMessage shows "Ready" with a null callback, so each answer is delivered at most
 			// once.
 			this.ResetMessage();
@@ -1400,38 +1396,38 @@ namespace GarviTo.MediaMaster.UI
 
 		private void statusButton2_Click(object sender, RoutedEventArgs e)
 		{
-			MessageBoxResult tmp;
+			MessageBoxResult result;
 			switch (messageButton)
 			{
 				case MessageBoxButton.OKCancel:
-					tmp = MessageBoxResult.Cancel;
+					result = MessageBoxResult.Cancel;
 					break;
 				case MessageBoxButton.YesNoCancel:
 				case MessageBoxButton.YesNo:
-					tmp = MessageBoxResult.No;
+					result = MessageBoxResult.No;
 					break;
 				default:
-					tmp = MessageBoxResult.None;
+					result = MessageBoxResult.None;
 					break;
 			}
-			if (messageCallback != null) messageCallback(tmp);
+			if (messageCallback != null) messageCallback(result);
 			messageCallback = null;
 			ShowMessage("Ready", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None, null);
 		}
 
 		private void statusButton3_Click(object sender, RoutedEventArgs e)
 		{
-			MessageBoxResult tmp;
+			MessageBoxResult result;
 			switch (messageButton)
 			{
 				case MessageBoxButton.YesNoCancel:
-					tmp = MessageBoxResult.Cancel;
+					result = MessageBoxResult.Cancel;
 					break;
 				default:
-					tmp = MessageBoxResult.None;
+					result = MessageBoxResult.None;
 					break;
 			}
-			if (messageCallback != null) messageCallback(tmp);
+			if (messageCallback != null) messageCallback(result);
 			messageCallback = null;
 			ShowMessage("Ready", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None, null);
 		}
