@@ -8,7 +8,6 @@ using System.Windows.Input;
 using GarviTo.MediaMaster.UI;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using Colors = System.Windows.Media.Colors;
 using System.Windows.Media;
 
 namespace GarviTo.MediaMaster.Tools
